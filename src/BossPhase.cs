@@ -10,6 +10,7 @@ public abstract class BossPhase : MonoBehaviour
 	public enum BossPhaseType
 	{
 		NARRATION,
+		BRIDGE = NARRATION,
 		FLUSHCHALLENGE,
 		FIRSTO5CHALLENGE,
 		WOPRCHALLENGE,

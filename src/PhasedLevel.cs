@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using BradeZa;
 
 /// <summary>
 /// Phase levels are used for a standard level as well as any boss battle.  A phase level has

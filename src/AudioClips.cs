@@ -1,0 +1,9 @@
+public class AudioClips
+{
+	// indices into AudioDirector.guiClips
+	public enum GUI
+	{
+		CONFIRM,
+		CANCEL
+	}
+}

@@ -1,0 +1,8 @@
+public enum EnemyState
+{
+	THINK,
+	MOVE,
+	ATTACK,
+	DIE,
+	PAUSED
+}

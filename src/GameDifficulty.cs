@@ -1,0 +1,7 @@
+public enum GameDifficulty
+{
+	EASY,
+	NORMAL,
+	HARD,
+	INSANE
+}

@@ -1,0 +1,5 @@
+public enum TileTouchState
+{
+	INSELECTION,
+	INWORD
+}

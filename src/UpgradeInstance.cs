@@ -1,0 +1,10 @@
+public class UpgradeInstance
+{
+	public enum UpgradeCategory
+	{
+		Cannon,
+		Flamer,
+		Rocket,
+		Barrier
+	}
+}

@@ -1,0 +1,7 @@
+public enum WordDifficulty
+{
+	OBVIOUS,
+	COMMON,
+	UNCOMMON,
+	OBSCURE
+}
