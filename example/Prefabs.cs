@@ -102,7 +102,7 @@ public static class Prefabs
 		t.type = MoldieType.TWIN;
 		t.hitPoints = 35f;
 		GameObject g = t.gameObject;
-		Particles(Obj("ps_fire", g), "ps_smoke");
+		Particles(g.transform.Find("ps_fire").gameObject, "ps_smoke");
 		Particles(g, "ps_lightning_buildup");
 		GameObject bolt = Obj("ani_lightningbolt_attack_2", g);
 		bolt.AddComponent<TwinGlitchTrigger>().twin = t;
@@ -121,6 +121,7 @@ public static class Prefabs
 	{
 		MoldieBlob b = new GameObject("MoldieBlob").AddComponent<MoldieBlob>();
 		Moldie(b, MoldieType.BLOB, 60f, 3f, 5f, 3);
+		b.head = null;
 		b.specialModifier = 3f;
 		b.maxSpeed = 1f;
 		b.takeOverTimes = new[] { 20, 15, 12, 10 };
@@ -136,7 +137,7 @@ public static class Prefabs
 		GameObject g = s.gameObject;
 		g.transform.position = new Vector3(0f, -1f, 0f);
 		g.AddComponent<SpriteRenderer>().sprite = new Sprite("spore");
-		g.AddComponent<Rigidbody2D>();
+		g.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		Box(g, 0.3f, 0.3f);
 		s.step = 300f;
 		s.disableDuration = 3f;
@@ -220,7 +221,7 @@ public static class Prefabs
 		l.fireClip = Clip("laser_fire");
 		l.animator = g.AddComponent<Animator>();
 		g.AddComponent<SpriteRenderer>().enabled = false;
-		g.AddComponent<Rigidbody2D>();
+		g.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		Box(g, 0.5f, 10f).enabled = false;
 		return g;
 	}

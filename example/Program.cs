@@ -17,11 +17,15 @@ public static class Program
 		string scene = Scenes.SceneFor(args);
 		if(scene == null)
 		{
-			Console.Error.WriteLine("usage: <tutorial | level N | boss N | survival | levelselect | story | leaderboard>");
+			Console.Error.WriteLine("usage: <tutorial | level N | phased N | boss N | survival | levelselect | story | leaderboard>");
 			return 2;
 		}
 		PrintEvents(Console.Out);
-		EngineHost.LoadScene(scene);
+		// A level is entered as the level select enters it, so the profile knows which one is played.
+		GameMap map = GameMap.GetInstance();
+		int entry = Enumerable.Range(0, map.GetMaxLevel() + 1).FirstOrDefault(i => map.GetSceneName(i) == scene, -1);
+		if(entry >= 0 && (scene.StartsWith("Level") || scene.StartsWith("Boss") || scene == "Tutorial")) GameController.GetInstance().LoadMapLevel(entry);
+		else EngineHost.LoadScene(scene);
 		string line;
 		while((line = Console.ReadLine()) != null)
 			if(!Execute(line, Console.Out)) return 1;
@@ -98,6 +102,8 @@ public static class Program
 				.Select(t => t.currentLetter == "" ? "_" : t.disabled ? t.currentLetter.ToLower() : t.currentLetter)));
 			output.WriteLine("word: " + string.Concat(tiles.Where(t => t.touchState == TileTouchState.INWORD).OrderBy(t => t.dropZoneId).Select(t => t.currentLetter)));
 		}
+		var queue = Enumerable.Range(0, 5).Select(i => GameObject.Find("weaponQueue_" + i)?.GetComponent<SpriteRenderer>()).Where(q => q != null).ToArray();
+		if(queue.Length > 0) output.WriteLine("weapon queue: " + string.Join(" ", queue.Select(q => q.sprite == null ? "_" : q.sprite.name)));
 		WeaponClickAction button = UnityEngine.Object.FindObjectOfType<WeaponClickAction>();
 		if(button != null) output.WriteLine("weapon button: " + (button.weaponPrefab ?? "none") + (button.IsVisible() ? "" : " (not ready)"));
 	}

@@ -21,9 +21,11 @@ public static partial class Scenes
 			int level = n;
 			EngineHost.RegisterScene("Level" + n, () => Level(level));
 			EngineHost.RegisterScene("Boss" + n, () => Boss(level));
+			EngineHost.RegisterScene("Phased" + n, () => Phased(level));
 		}
 		EngineHost.RegisterScene("Survival", Survival);
 		EngineHost.RegisterScene("Leaderboard", Leaderboard);
+		EngineHost.RegisterScene("AndroidLeaderboard", AndroidLeaderboard);
 	}
 
 	/// <summary>The scene the command line asks for, e.g. "level 2" -> Level2.</summary>
@@ -36,11 +38,13 @@ public static partial class Scenes
 		{
 			case "level": return n == "1" ? "Tutorial" : "Level" + n;
 			case "boss": return "Boss" + n;
+			case "phased": return "Phased" + n;
 			case "tutorial": return "Tutorial";
 			case "survival": return "Survival";
 			case "levelselect": return "LevelSelect";
 			case "story": return "Story";
 			case "leaderboard": return "Leaderboard";
+			case "androidleaderboard": return "AndroidLeaderboard";
 		}
 		return null;
 	}
@@ -68,19 +72,23 @@ public static partial class Scenes
 		SpawnController waves = levelObject.AddComponent<SpawnController>();
 		waves.waves = Waves(n);
 		waves.phaseDelay = 2f;
-		if(n >= 12)
+		// From level 12 the drones come elite, and from level 30 every kind does.
+		for(int k = 0; k < 5 && n >= 12; k++)
 		{
+			if(k > 0 && n < 30) break;
 			MoldieFilter elite = levelObject.AddComponent<MoldieFilter>();
-			elite.appliesTo = MoldieType.DRONE;
+			elite.appliesTo = (MoldieType)k;
 			elite.elite = true;
 			elite.hitPoints = 5f;
+			elite.specialAttackFrequency = 40f;
+			elite.specialModifier = 3f;
 		}
 		waves.CalculatePools();
 		Hud(level);
 	}
 
 	/// <summary>What every fighting scene holds around its level object: the hub and its parts.</summary>
-	public static GUIManager Hud(GameLevel level)
+	public static GUIManager Hud(GameLevel level, bool tutorial = false)
 	{
 		Common();
 		GameObject hub = Obj("GUIManager");
@@ -113,7 +121,7 @@ public static partial class Scenes
 
 		// the word game
 		gui.letterGrid = Grid();
-		gui.weaponButton = WeaponButton<WeaponClickAction>();
+		gui.weaponButton = tutorial ? WeaponButton<TutorialWeaponButton>() : WeaponButton<WeaponClickAction>();
 		gui.weaponGUI = gui.weaponButton.gameObject;
 
 		// the foam bomb
@@ -125,6 +133,7 @@ public static partial class Scenes
 		fire.fireClip = Clip("foam");
 		fire.bloomAnimator = fire.gameObject.AddComponent<Animator>();
 		fire.foamBombButton = fire.gameObject.AddComponent<Button>();
+		fire.foamBombButton.interactable = false;
 		fire.activeImage = Add<Image>(fire.gameObject, "active");
 		fire.increment = Add<Image>(fire.gameObject, "increment");
 		gui.foamBombButton = fire;
@@ -186,7 +195,7 @@ public static partial class Scenes
 			tile.background = tile.gameObject.AddComponent<SpriteRenderer>();
 			tile.background.size = new Vector2(0.9f, 0.9f);
 			tile.ticked = Add<SpriteRenderer>(tile.gameObject, "ticked");
-			tile.display = Add<TextMesh>(tile.gameObject, "letter");
+			tile.display = Add<TextMesh>(tile.gameObject, "tileLetter");
 			tile.display.gameObject.AddComponent<Renderer>();
 			Add<Animator>(tile.gameObject, "interference");
 		}

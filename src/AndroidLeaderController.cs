@@ -97,6 +97,7 @@ public class AndroidLeaderController : LeaderController
     {
         if(success)
         {
+            status.text = ("Authenticated");
             login.interactable = false;
             logout.interactable = true;
             login.gameObject.SetActive(false);

@@ -78,18 +78,10 @@ public class BaseWeapon : PooledObject {
 			return;
 		}
 		switch(currentState) {
-			case WeaponState.ACQUIRE_TARGET:
-				AcquireTarget();
-				break;
-			case WeaponState.AIM:
-				Aim();
-				break;
-			case WeaponState.TARGET_LOCKED:
-				TargetLocked();
-				break;
-			case WeaponState.RELOADING:
-				Reloading();
-				break;
+			case WeaponState.ACQUIRE_TARGET: AcquireTarget(); break;
+			case WeaponState.AIM: Aim(); break;
+			case WeaponState.TARGET_LOCKED: TargetLocked(); break;
+			case WeaponState.RELOADING: Reloading(); break;
 			case WeaponState.NO_TARGET:
 				noTargetTime += Time.deltaTime;
 				if(noTargetTime >= NO_TARGET_TIMEOUT)
@@ -218,6 +210,7 @@ public class BaseWeapon : PooledObject {
 
 	//============================= CLEANUP =============================
 	public override void Reset() {
+		deployed = false;
 		currentState = WeaponState.INACTIVE;
 		currentTarget = null;
 		ShowRenderers(false);

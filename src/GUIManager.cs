@@ -106,7 +106,7 @@ public class GUIManager : MonoBehaviour
 	IEnumerator Start()
 	{
 		yield return null;
-		if(barrier) {
+		if(barrier && !barrier.tutorial) {
 			barrier.Ready();
 		}
 		if(foamBombButton) {

@@ -91,6 +91,8 @@ public class GameController
 
 	public void LoadNextStoryLevel()
 	{
+		// the tutorial sets the profile's difficulty without the settings screen, so it is applied here
+		UpdateDifficultySettings((GameDifficulty)PlayerProfile.GetInstance().Difficulty);
 		LoadMapLevel(PlayerProfile.GetInstance().CurrentLevel + 1);
 	}
 

@@ -23,10 +23,12 @@ public class PhasedLevel : GameLevel {
     /// object existing in the loaded scene.
     /// </summary>
     protected override void Awake() {
+        base.Awake();
         lightAnimator = GameObject.Find("ani_vendingmachine_lights").GetComponent<Animator>();
     }
 
     public override void InitLevel() {
+        base.InitLevel();
         currentPhaseIndex = 0;
         // Phases are only reset from the second start onward, so the first run uses whatever state
         // the phases were set up with.
@@ -158,14 +160,7 @@ public class PhasedLevel : GameLevel {
 
     public override void StartLevel() {
         // InitLevel has to run first, since it sets currentPhase, which ExecutePhase uses.
-        InitLevel();
-        GameObject.Find("LevelNumber").GetComponent<TextMesh>().text = level.ToString();
-        Score.score = 0;
-        GUIManager.GetInstance().UpdateScore(0);
-        startTime = Time.time;
-        // Subscribes to both event managers on every call to StartLevel.
-        GameEventManager.OnEvent += ExecuteGameEvent;
-        GUIEventManager.OnClicked += ExecuteGUIEvent;
+        base.StartLevel();
         GUIManager.GetInstance().GetLetterGrid().phasedLevel = true;
         // The phase starts before the playlist begins.
         ExecutePhase(currentPhase);

@@ -18,6 +18,10 @@ public class PoolManager  {
 	}
 
 	public virtual bool HasCapacity(string prefabName) {
+		// a pool cleared mid-level (a skipped wave) is made again by CheckOut
+		if( !pools.ContainsKey(prefabName) ){
+			return true;
+		}
 		Pool pool = pools[prefabName];
 		return pool.HasCapacity();
 	}

@@ -8,7 +8,8 @@ using System.Linq;
 /// </summary>
 public class WordManager
 {
-	private const int MIN_MATCHES = 5;
+	// a race to five words each always ends: nine sub-words of four letters or more
+	private const int MIN_MATCHES = 9;
 
 	private static WordManager instance;
 
@@ -116,8 +117,8 @@ public class WordManager
 	}
 
 	/// <summary>
-	/// Deals a word of WordLength that holds at least five other list words, and keeps it on the
-	/// grid for the whole challenge.
+	/// Deals a word of WordLength that holds enough other list words, and keeps it on the grid for
+	/// the whole challenge.
 	/// </summary>
 	public ChallengeBundle GetChallengeWord(WordScrambler.ScrambleDifficulty difficulty)
 	{
@@ -127,7 +128,7 @@ public class WordManager
 			.OrderBy(i => Mathf.Abs(difficulties[i] - (int)Difficulty) * words.Count + Random.Range(0, words.Count));
 		foreach(int index in candidates) {
 			List<int> matches = SubWords(index);
-			if(matches.Count >= MIN_MATCHES) {
+			if(matches.Count(i => words[i].Length > 3) >= MIN_MATCHES) {
 				used.Add(index);
 				blocked.Clear();
 				unscrambled = words[index];

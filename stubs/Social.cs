@@ -1,8 +1,9 @@
 // Stand-in for the engine's Social API (UnityEngine.SocialPlatforms): sign-in and leaderboards are a
-// service this machine lacks, so a local user signs in at once and a local board keeps the scores
-// reported in this run, ranked highest first, answering by board id and scope.
+// service this machine lacks, so a local user, named by its id, signs in at once and a local board, kept in a file
+// under Application.persistentDataPath, holds each user's best reported score per board, ranked
+// highest first, answering by board id and scope.
 using System;
-using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
 
@@ -30,13 +31,13 @@ namespace UnityEngine.SocialPlatforms
 		void ShowLeaderboardUI();
 	}
 
-	/// <summary>The local platform: one local user, boards kept in memory.</summary>
+	/// <summary>The local platform: one local user, the boards in a file of "board user score" lines.</summary>
 	public class LocalPlatform : ISocialPlatform
 	{
 		class User : ILocalUser
 		{
-			public string userName => "Player";
-			public string id => "local";
+			public string id { get; set; }
+			public string userName => id;
 			public bool authenticated { get; set; }
 			public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
 		}
@@ -57,32 +58,34 @@ namespace UnityEngine.SocialPlatforms
 			public void LoadScores(Action<bool> callback)
 			{
 				if(!platform.user.authenticated) { callback(false); return; }
-				var board = platform.boards.TryGetValue(id, out var b) ? b : new Dictionary<string, long>();
 				// Friends are the local user's own; the global scope holds every user.
-				scores = board.Where(p => userScope == UserScope.Global || p.Key == platform.user.id)
-					.OrderByDescending(p => p.Value).Select((p, i) => (IScore)new Score { userID = p.Key, value = p.Value, rank = i + 1 }).ToArray();
+				scores = platform.Lines().Where(f => f[0] == id && (userScope == UserScope.Global || f[1] == platform.user.id))
+					.OrderByDescending(f => long.Parse(f[2])).Select((f, i) => (IScore)new Score { userID = f[1], value = long.Parse(f[2]), rank = i + 1 }).ToArray();
 				localUserScore = scores.FirstOrDefault(s => s.userID == platform.user.id) ?? new Score { userID = platform.user.id };
 				callback(true);
 			}
 		}
 
-		readonly User user = new User();
-		readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
+		readonly User user = new User { id = "Player" };
 		public ILocalUser localUser => user;
-		public int ShownBoards { get; private set; }
+		static string File => Path.Combine(Application.persistentDataPath, "Leaderboards.txt");
+		string[][] Lines() => System.IO.File.Exists(File) ? System.IO.File.ReadAllLines(File).Select(l => l.Split(' ')).ToArray() : new string[0][];
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			if(!user.authenticated) { callback(false); return; }
-			if(!boards.TryGetValue(board, out var b)) boards[board] = b = new Dictionary<string, long>();
-			b[user.id] = b.TryGetValue(user.id, out long old) ? Math.Max(old, score) : score;
+			string[][] lines = Lines();
+			string[] old = lines.FirstOrDefault(f => f[0] == board && f[1] == user.id);
+			score = Math.Max(score, old == null ? score : long.Parse(old[2]));
+			System.IO.File.WriteAllLines(File, lines.Where(f => f != old).Select(f => string.Join(" ", f)).Append(board + " " + user.id + " " + score));
 			callback(true);
 		}
 		public ILeaderboard CreateLeaderboard() => new Board { platform = this };
-		public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback) =>
-			callback(userIds.Select(u => u == user.id ? (IUserProfile)user : new User()).ToArray());
-		public void ShowLeaderboardUI() { ShownBoards++; }
-		protected void SignedOut() { user.authenticated = false; }
+		public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback) => callback(userIds.Select(u => (IUserProfile)new User { id = u }).ToArray());
+		/// <summary>The board whose UI was shown last, "" for all boards; the UI itself is a screen this machine lacks.</summary>
+		public string BoardShown { get; protected set; }
+		public void ShowLeaderboardUI() { BoardShown = ""; }
+		public void SignOut() { user.authenticated = false; }
 	}
 }
 

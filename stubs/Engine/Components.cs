@@ -164,9 +164,14 @@ namespace UnityEngine
 		public float angularVelocity;
 		public bool isKinematic;
 		public float mass = 1f;
-		/// <summary>A force changes the velocity over one physics step; a kinematic body ignores forces.</summary>
+		public float gravityScale = 1f;
+		/// <summary>A force changes the velocity over one physics step; a kinematic body ignores forces and gravity.</summary>
 		public void AddForce(Vector2 force) { if(!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
-		internal void Step(float dt) { if(velocity != Vector2.zero) transform.position = transform.position + (Vector3)(velocity * dt); }
+		internal void Step(float dt)
+		{
+			if(!isKinematic) velocity += new Vector2(0f, -9.81f * gravityScale * dt);
+			if(velocity != Vector2.zero) transform.position = transform.position + (Vector3)(velocity * dt);
+		}
 	}
 
 	public static class Physics2D

@@ -26,6 +26,9 @@ namespace UnityEngine
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		public static int FrameCount => frame;
+		/// <summary>The exceptions scripts have thrown, logged as the engine logs them.</summary>
+		public static readonly List<Exception> Errors = new List<Exception>();
+		internal static void Fail(Exception e) { Errors.Add(e); Debug.LogError(e); }
 		internal static double Now => now;
 		public static string ActiveScene { get; private set; }
 		public static int ActiveSceneIndex => scenes.FindIndex(s => s.name == ActiveScene);
@@ -50,7 +53,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach(GameObject g in Live.ToArray()) DestroyNow(g);
-			Live.Clear(); doomed.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); touches.Clear(); contacts.Clear();
+			Live.Clear(); doomed.Clear(); Errors.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); touches.Clear(); contacts.Clear();
 			pendingScene = null; ActiveScene = null; frame = 0; now = 0; Time.timeScale = 1f; Time.deltaTime = 0f;
 		}
 
@@ -141,7 +144,10 @@ namespace UnityEngine
 			while(true)
 			{
 				IEnumerator top = c.stack.Peek();
-				if(!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch(Exception e) { Fail(e); more = false; c.stack.Clear(); c.stack.Push(top); }
+				if(!more)
 				{
 					c.stack.Pop();
 					if(c.stack.Count == 0)

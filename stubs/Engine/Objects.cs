@@ -231,10 +231,11 @@ namespace UnityEngine
 			if(m != null) Invoke(m, new[] { arg });
 		}
 
+		// As in the engine, an exception in a script is logged and the frame goes on.
 		object Invoke(System.Reflection.MethodInfo m, object[] args)
 		{
 			try { return m.Invoke(this, args); }
-			catch(System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
+			catch(System.Reflection.TargetInvocationException e) { EngineHost.Fail(e.InnerException); return null; }
 		}
 	}
 

@@ -1,0 +1,89 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+public class LeaderboardTests
+{
+	const string Std = LeaderController.STANDARD_LEADERBOARD, Surv = LeaderController.SURVIVAL_LEADERBOARD;
+
+	/// <summary>Opens a board scene on a signed-out platform for a player with 3700 story points and a 4100 survival score.</summary>
+	static LeaderController Open(string scene = "Leaderboard", string rival = null, bool submitted = false)
+	{
+		Social.Active = new LocalPlatform();
+		Play.Scene(scene, p =>
+		{
+			p.SaveLevelRecord(LevelRecord.LevelType.STORY, 1, 0, 0);
+			p.SaveLevelRecord(LevelRecord.LevelType.STANDARD, 1, 3700, 0);
+			p.SaveSurvivalScore(4100);
+			p.ScoreSubmitted = submitted;
+			if(rival != null) File.WriteAllText(Path.Combine(Application.persistentDataPath, "Leaderboards.txt"), rival);
+		});
+		EngineHost.Step();
+		return Play.Find<LeaderController>();
+	}
+
+	static string Board() => Play.Text("dtxt_leaderRank") + "|" + Play.Text("dtxt_leaderName") + "|" + Play.Text("dtxt_leaderScore") + "|" + Play.Text("dtxt_playerRank") + " " + Play.Text("dtxt_playerTotal");
+
+	[Fact]
+	public void LeaderboardSignsInAndShowsTheSubmittedScores()
+	{
+		LeaderController board = Open();
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal("|||0 0", Board());
+		Play.Do("press Leaderboard SubmitScore");
+		Assert.Equal("1\r\n|Player\r\n|3700\r\n|1 3700", Board());
+		Assert.False(board.scoreSubmitButton.interactable);
+		Assert.True(PlayerProfile.GetInstance().ScoreSubmitted);
+	}
+
+	[Fact]
+	public void ScoresAreSubmittedOnceUntilTheyChange()
+	{
+		LeaderController board = Open(submitted: true);
+		Assert.False(board.scoreSubmitButton.interactable);
+		Play.Do("press Leaderboard SubmitScore");
+		Assert.Equal("|||0 0", Board());
+		PlayerProfile.GetInstance().SaveSurvivalScore(4500);
+		Play.Do("press Leaderboard SubmitScore");
+		Play.Do("press Leaderboard ChangeBoard");
+		Assert.Equal("1\r\n|Player\r\n|4500\r\n|1 4500", Board());
+	}
+
+	[Fact]
+	public void BoardAndScopeSwitchReloadTheChosenBoard()
+	{
+		LeaderController board = Open(rival: Std + " Rival 9000\n" + Surv + " Rival 100\n");
+		Play.Do("press Leaderboard SubmitScore");
+		Assert.Equal("1\r\n|Player\r\n|3700\r\n|1 3700", Board());
+		Play.Do("press Leaderboard ChangeScope");
+		Assert.Equal("1\r\n2\r\n|Rival\r\nPlayer\r\n|9000\r\n3700\r\n|2 3700", Board());
+		Play.Do("press Leaderboard ChangeBoard");
+		Assert.Equal("1\r\n2\r\n|Player\r\nRival\r\n|4100\r\n100\r\n|1 4100", Board());
+		Play.Do("wait 1");
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), board.typeAnimator.target.localPosition);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), board.scopeAnimator.target.localPosition);
+		Play.Do("press Leaderboard ChangeScope");
+		Play.Do("press Leaderboard ChangeBoard");
+		Assert.Equal("1\r\n|Player\r\n|3700\r\n|1 3700", Board());
+		Play.Do("wait 1");
+		Assert.Equal(new Vector3(-0.5f, 0f, 0f), board.typeAnimator.target.localPosition);
+	}
+
+	[Fact]
+	public void PlayGamesSignsInAndOpensTheChosenBoard()
+	{
+		AndroidLeaderController board = (AndroidLeaderController)Open("AndroidLeaderboard");
+		var platform = (GooglePlayGames.PlayGamesPlatform)Social.Active;
+		Assert.Equal("Authenticated", Play.Text("txt_status"));
+		Assert.True(board.logout.gameObject.activeInHierarchy && board.logout.interactable && board.loadBoard.interactable && !board.login.gameObject.activeInHierarchy);
+		Assert.Equal(Std, platform.BoardShown);
+		Play.Do("press Leaderboard ChangeBoard");
+		Assert.Equal(Surv, platform.BoardShown);
+		Play.Do("press Leaderboard SubmitScore");
+		Assert.Equal("1 4100", Play.Text("dtxt_playerRank") + " " + Play.Text("dtxt_playerTotal"));
+		Assert.True(PlayerProfile.GetInstance().ScoreSubmitted);
+		Play.Do("press Leaderboard Logout");
+		Assert.False(Social.localUser.authenticated);
+	}
+}
