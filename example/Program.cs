@@ -17,7 +17,7 @@ public static class Program
 		string scene = Scenes.SceneFor(args);
 		if(scene == null)
 		{
-			Console.Error.WriteLine("usage: <tutorial | level N | phased N | boss N | survival | levelselect | story | leaderboard>");
+			Console.Error.WriteLine("usage: <tutorial | level N | phased N | boss N | survival | levelselect | story | leaderboard | androidleaderboard>");
 			return 2;
 		}
 		PrintEvents(Console.Out);

@@ -74,11 +74,6 @@ public class GameController
 		done = false;
 	}
 
-	public void PauseGame()
-	{
-		Time.timeScale = 0;
-	}
-
 	public void ResumeGame()
 	{
 		Time.timeScale = 1;
