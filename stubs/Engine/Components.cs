@@ -13,7 +13,7 @@ namespace UnityEngine
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 		/// <summary>The size of what is drawn, in world units, centred on the object.</summary>
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1f, 1f);
 		public Bounds bounds
 		{
 			get
@@ -61,7 +61,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float pitch = 1f, volume = 1f;
+		public float pitch = 1f;
 		bool playing;
 		double started;
 		/// <summary>Playing from Play until Stop, or until a clip with a length has run out.</summary>
@@ -133,7 +133,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger = true;
 		public Vector2 offset;
 		internal virtual Bounds Box => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
 		internal bool Overlaps(Collider2D o)
@@ -152,11 +151,11 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1f, 1f);
 		internal override Bounds Box => new Bounds(transform.position + (Vector3)offset, new Vector3(size.x, size.y, 0f));
 	}
 
-	public class Collision2D { public GameObject gameObject; }
+	public class Collision2D { }
 
 	public class Rigidbody2D : Component
 	{

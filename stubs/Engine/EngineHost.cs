@@ -61,7 +61,7 @@ namespace UnityEngine
 		{
 			if(inFrame) { pendingScene = name; return; }
 			if(scenes.FindIndex(s => s.name == name) < 0) throw new ArgumentException("Scene '" + name + "' is not registered");
-			foreach(GameObject g in Live.Where(g => g.transform.parent == null && !g.persistent).ToArray()) DestroyNow(g);
+			foreach(GameObject g in Live.Where(g => g.transform.parent == null).ToArray()) DestroyNow(g);
 			ActiveScene = name;
 			deferAwake++;
 			try { scenes.First(s => s.name == name).build(); }
@@ -292,7 +292,7 @@ namespace UnityEngine
 
 		static GameObject Tree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+			GameObject g = new GameObject(src.name) { tag = src.tag };
 			if(src.transform is RectTransform) g.AddComponent<RectTransform>();
 			if(!src.ActiveSelf) g.SetActive(false);
 			map[src] = g;

@@ -29,11 +29,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { if(!(o is null)) EngineHost.QueueDestroy(o, 0f); }
 		public static void Destroy(Object o, float t) { if(!(o is null)) EngineHost.QueueDestroy(o, t); }
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-			if(go != null) go.transform.root.gameObject.persistent = true;
-		}
 		public static Object Instantiate(Object original) => Cloner.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -44,13 +39,11 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool live, persistent;
+		internal bool live;
 		bool activeSelf = true;
 		public Transform transform { get; internal set; }
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -113,15 +106,6 @@ namespace UnityEngine
 			list.AddRange(g.components.OfType<T>());
 			foreach(Transform c in g.transform.children) Collect(c.gameObject, list, includeInactive);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for(Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if(c != null) return c;
-			}
-			return default(T);
-		}
 
 		public bool CompareTag(string t) => tag == t;
 
@@ -153,7 +137,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
 		public bool CompareTag(string t) => owner.tag == t;
 		public void SendMessage(string method) => owner.SendMessage(method);
 	}
@@ -198,7 +181,6 @@ namespace UnityEngine
 			EngineHost.Advance(c);
 			return c;
 		}
-		public void StopCoroutine(Coroutine c) { if(c != null) { c.done = true; coroutines.Remove(c); } }
 		public void StopAllCoroutines() { foreach(Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 
 		static readonly Dictionary<(Type, string), System.Reflection.MethodInfo> methods = new Dictionary<(Type, string), System.Reflection.MethodInfo>();
@@ -258,8 +240,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root => parentTransform == null ? this : parentTransform.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -302,7 +282,6 @@ namespace UnityEngine
 		public Vector3 forward => Vector3.forward;
 
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(0, 0, euler.z);
-		public void Translate(Vector3 d) => position = position + d;
 
 		/// <summary>Finds a descendant by a '/'-separated path of names, inactive ones included.</summary>
 		public Transform Find(string path)

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime => EngineHost.FixedStep;
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount => EngineHost.FrameCount;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -23,7 +22,6 @@ namespace UnityEngine
 	{
 		public Vector2 position;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -31,7 +29,6 @@ namespace UnityEngine
 		internal static Touch[] current = new Touch[0];
 		public static int touchCount => current.Length;
 		public static Touch GetTouch(int i) => current[i];
-		public static Touch[] touches => current.ToArray();
 	}
 
 	public static class Screen
@@ -64,7 +61,6 @@ namespace UnityEngine
 		/// <summary>Where log lines go; standard error unless the host changes it.</summary>
 		public static TextWriter Out = Console.Error;
 		public static void Log(object message) => Out?.WriteLine(message);
-		public static void LogWarning(object message) => Out?.WriteLine(message);
 		public static void LogError(object message) => Out?.WriteLine(message);
 	}
 
@@ -79,7 +75,6 @@ namespace UnityEngine
 			set { dataPath = value; PlayerPrefs.Unload(); }
 		}
 		public static int loadedLevel => EngineHost.ActiveSceneIndex;
-		public static string loadedLevelName => EngineHost.ActiveScene;
 		public static void LoadLevel(string name) => EngineHost.LoadScene(name);
 	}
 
@@ -121,7 +116,6 @@ namespace UnityEngine
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
 			return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 		public static void UnloadAsset(Object asset) { }
 	}
 
@@ -149,15 +143,10 @@ namespace UnityEngine
 			}
 		}
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out string v) ? v : def;
 		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def;
-		public static float GetFloat(string key, float def = 0f) =>
-			Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : def;
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) => SetString(key, value.ToString());
-		public static void SetFloat(string key, float value) => SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		public static void Save() =>
 			System.IO.File.WriteAllLines(File, Values.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
 	}
