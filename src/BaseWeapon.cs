@@ -112,27 +112,10 @@ public class BaseWeapon : PooledObject {
 	}
 
 	/// <summary>
-	/// Turns weaponPos until its downward axis points at the target (0 = down, 90 = right, 270 =
-	/// left, as the rocket launcher reads it); locks within one degree.
+	/// A weapon that needs no turning locks at once; the rocket launcher turns toward its target.
 	/// </summary>
 	public virtual void Aim() {
-		if(weaponPos == null) {
-			currentState = WeaponState.TARGET_LOCKED;
-			return;
-		}
-		targetLine = currentTarget.position - weaponPos.position;
-		if(AngleDir(transform.forward, targetLine, transform.up) < 0)
-			destinationAngle = Vector2.Angle(Vector3.up, targetLine) + 180f;
-		else
-			destinationAngle = Vector2.Angle(Vector3.down, targetLine);
-
-		float angleDiff = Mathf.Abs(destinationAngle - (currentAngle < 0 ? 360f + currentAngle : currentAngle));
-		if(angleDiff > 1f) {
-			currentAngle = Mathf.MoveTowardsAngle(currentAngle, destinationAngle, rotationSpeed * Time.deltaTime);
-			weaponPos.eulerAngles = new Vector3(0, 0, currentAngle);
-		} else {
-			currentState = WeaponState.TARGET_LOCKED;
-		}
+		currentState = WeaponState.TARGET_LOCKED;
 	}
 
 	/// <summary>
