@@ -159,12 +159,15 @@ public class GUIManager : MonoBehaviour
 
 	public void ShowLetterGrid()
 	{
-		letterGrid.gameObject.SetActive(true);
+		ShowTiles(true);
 	}
 
+	/// <summary>
+	/// Hides the tiles only: the grid itself stays active, so a moldie's special still finds it.
+	/// </summary>
 	public void HideLetterGrid()
 	{
-		letterGrid.gameObject.SetActive(false);
+		ShowTiles(false);
 	}
 
 	public void LockGrid()
@@ -292,6 +295,13 @@ public class GUIManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(ELITE_GLITCH_TIME);
 		Camera.main.transform.rotation = Quaternion.identity;
+	}
+
+	private void ShowTiles(bool show)
+	{
+		foreach(LetterTile tile in letterGrid.GetTiles()) {
+			tile.gameObject.SetActive(show);
+		}
 	}
 
 	private void EnableZones(bool enable)
