@@ -21,10 +21,10 @@ public static class Program
 			return 2;
 		}
 		PrintEvents(Console.Out);
-		// A level is entered as the level select enters it, so the profile knows which one is played.
+		// A level or story chapter is entered as the level select enters it, so the profile knows which one is played.
 		GameMap map = GameMap.GetInstance();
 		int entry = Enumerable.Range(0, map.GetMaxLevel() + 1).FirstOrDefault(i => map.GetSceneName(i) == scene, -1);
-		if(entry >= 0 && (scene.StartsWith("Level") || scene.StartsWith("Boss") || scene == "Tutorial")) GameController.GetInstance().LoadMapLevel(entry);
+		if(entry >= 0 && scene != "LevelSelect") GameController.GetInstance().LoadMapLevel(entry);
 		else EngineHost.LoadScene(scene);
 		string line;
 		while((line = Console.ReadLine()) != null)
@@ -57,8 +57,11 @@ public static class Program
 			case "wait": EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "show": Show(output); break;
 			case "press":
-				GameObject target = GameObject.Find(arg);
+				// the Nth active object of that name, in the order the scene made them
+				GameObject target = EngineHost.Objects.Where(g => g.name == arg && g.activeInHierarchy).ElementAtOrDefault(words.Length > 3 ? int.Parse(words[3]) - 1 : 0);
+				Button button = target?.GetComponent<Button>();
 				if(target == null || words.Length < 3) output.WriteLine("no " + arg);
+				else if(button != null && !button.interactable) output.WriteLine(arg + " is not interactable");
 				else target.SendMessage(words[2]);
 				EngineHost.Step();
 				break;

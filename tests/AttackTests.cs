@@ -132,6 +132,10 @@ public class AttackTests
 		button.SetWord("CAT");
 		GUIEventManager.DispatchEvent(new GameEvent(MoldicideEvent.WEAPON_SPAWN, 0, 0, button));
 		Assert.False(bomb.foamBombButton.interactable);
+		System.IO.StringWriter said = new System.IO.StringWriter();
+		Program.Execute("press FoamBombButton Fire", said);
+		Assert.Equal("FoamBombButton is not interactable", said.ToString().Trim());
+		Assert.Equal(need - 1, PlayerProfile.GetInstance().BombCounter);
 		GUIEventManager.DispatchEvent(new GameEvent(MoldicideEvent.WEAPON_SPAWN, 0, 0, button));
 		Assert.True(bomb.foamBombButton.interactable);
 		EngineHost.Run(8f);
