@@ -64,6 +64,8 @@ public class NarrationPhase : BossPhase
 	public override void ResetPhase()
 	{
 		this.currentIndex = 0;
+		// a skip ends the phase without the button, which must not outlive it
+		this.continueButton.gameObject.SetActive(false);
 	}
 
 	public override void ExecuteWeaponEvent(WeaponClickAction action)

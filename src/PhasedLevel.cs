@@ -128,7 +128,7 @@ public class PhasedLevel : GameLevel {
         if(previousBest.score > 0) {
             GameObject.Find("dtxt_bestscore").GetComponent<CanvasGroup>().alpha = 1;
             GameObject.Find("dtxt_bestscore").GetComponent<Text>().text = previousBest.score.ToString();
-            if(previousBest.corrections == 0) {
+            if(previousBest.corrections % 2 > 0) {
                 GameObject.Find("txt_previousflawless").GetComponent<Text>().text = "flawless";
             }
         }

@@ -137,7 +137,9 @@ public class BossTests
 	{
 		Play.Scene("Boss10");
 		Play.Do("wait 1");
-		Play.Do("press btn_continue Continue");
+		Skip();
+		Assert.IsType<FlushChallenge>(Current());
+		Assert.Null(GameObject.Find("btn_continue"));
 		Skip();
 		Assert.True(Current() is FlushChallenge && BossShown);
 		Play.Until(() => Current() is AddPhase && !BossShown && Moldies > 1, 5f);

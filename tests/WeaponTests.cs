@@ -50,6 +50,7 @@ public class WeaponTests
 		Play.Until(() => { Play.Do("type " + WordManager.GetInstance().GetUnscrambled()); Play.Do("press WeaponButton Click"); return Play.Text("dtxt_level") != null; }, 120f);
 		Play.Until(() => Play.Text("dtxt_level") == "LEVEL 2", 5f);
 		Assert.Equal(best.ToString(), Play.Text("dtxt_bestscore"));
+		Assert.Equal("flawless", Play.Text("txt_previousflawless"));
 	}
 
 	[Fact]
