@@ -64,6 +64,7 @@ public static partial class Scenes
 		survival.AddComponent<SurvivalUIControl>();
 		c.survivalIcon = Add<Image>(survival, "img_survival");
 		c.survivalButton = Add<Button>(survival, "btn_survival");
+		c.survivalButton.gameObject.AddComponent<SurvivalSelect>();
 		(c.survivalText = Text(survival, "txt_survival")).text = "SURVIVAL";
 		(c.survivalMode = Text(survival, "txt_survival_mode")).text = "MODE";
 		c.survivalScore = Text(survival, "txt_survival_score");
@@ -74,7 +75,9 @@ public static partial class Scenes
 	/// <summary>Music, sound and difficulty toggles, cancel and confirm, and the quit dialog ConfirmReset opens.</summary>
 	static void Settings(GameObject hub)
 	{
-		GameObject panel = Obj("Settings", hub, 0f, 20f);
+		// the hub's settings button opens the panel (GUIManager.OpenSettings)
+		hub.AddComponent<Button>();
+		GameObject panel = Obj("Settings", hub, 0f, GameConstants.CAMERA_SETTINGS_POSITION.y);
 		GameObject toggles = Obj("SettingsToggles", panel);
 		MusicSettingToggle music = Add<MusicSettingToggle>(toggles, "MusicToggle", 0f, 2f);
 		music.animator = Knob(music.gameObject);

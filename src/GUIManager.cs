@@ -260,6 +260,15 @@ public class GUIManager : MonoBehaviour
 		MoveTransition(GameConstants.OVERLAY_RESET_POSITION);
 	}
 
+	/// <summary>
+	/// Shows the settings view and pauses the game; its cancel, confirm and quit buttons resume it.
+	/// </summary>
+	public void OpenSettings()
+	{
+		Camera.main.transform.position = GameConstants.CAMERA_SETTINGS_POSITION;
+		Time.timeScale = 0;
+	}
+
 	public void Taunt()
 	{
 		SetMascotTrigger(triggerTaunt);

@@ -30,6 +30,7 @@ public static class GameConstants
 	public static readonly Vector3 CAMERA_GAME_POSITION = new Vector3(0, 0, -10);
 	public static readonly Vector3 CAMERA_SUCCESS_POSITION = new Vector3(20, 0, -10);
 	public static readonly Vector3 CAMERA_FAIL_POSITION = new Vector3(40, 0, -10);
+	public static readonly Vector3 CAMERA_SETTINGS_POSITION = new Vector3(0, 20, -10);
 	public static readonly Vector3 OVERLAY_SUCCESS_POSITION = new Vector3(20, 0, 0);
 	public static readonly Vector3 OVERLAY_FAIL_POSITION = new Vector3(40, 0, 0);
 	public static readonly Vector3 OVERLAY_RESET_POSITION = new Vector3(0, 0, 0);

@@ -51,6 +51,8 @@ public class MenuTests
 			EngineHost.Step();
 			Assert.Equal(points == 39 ? "4,321" : "Locked", Play.Text("txt_survival_score"));
 			Assert.Equal(points == 39, Play.Find<LevelSelectController>().survivalButton.interactable);
+			Play.Do("press btn_survival LoadSurvival");
+			Assert.Equal(points == 39 ? "Survival" : "LevelSelect", EngineHost.ActiveScene);
 		}
 	}
 
@@ -105,11 +107,28 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void OpeningTheSettingsPausesTheLevelUntilTheyClose()
+	{
+		Play.Scene("Level2");
+		EngineHost.Run(14f);
+		Func<string> field = () => Play.Find<Barrier>().strength + " " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<BaseEnemy>().Select(e => e.transform.position));
+		Play.Do("press GUIManager OpenSettings");
+		string paused = field();
+		Play.Do("wait 5");
+		Assert.Equal(paused, field());
+		Assert.Equal(GameConstants.CAMERA_SETTINGS_POSITION, Camera.main.transform.position);
+		Play.Do("press btn_settings_cancel CancelSettings");
+		Play.Do("wait 5");
+		Assert.NotEqual(paused.Split(' ')[0], field().Split(' ')[0]);
+		Assert.Equal(GameConstants.CAMERA_GAME_POSITION, Camera.main.transform.position);
+	}
+
+	[Fact]
 	public void QuitDialogOpensClosesAndLeavesForTheLevelSelect()
 	{
 		Play.Scene("Level2");
 		EngineHost.Step();
-		Time.timeScale = 0f;
+		Play.Do("press GUIManager OpenSettings");
 		Play.Do("press btn_reset ShowConfirm");
 		Assert.Null(GameObject.Find("MusicToggle"));
 		Play.Do("press btn_reset Cancel");
