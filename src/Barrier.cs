@@ -180,6 +180,7 @@ public class Barrier : Defence
 	public override void TakeDamage(float damage, BaseEnemy whoHitMe)
 	{
 		strength -= damage;
+		DiagnosticManager.GetInstance().AddBarrierEvent(Time.time, (int)damage, (int)strength, whoHitMe.type);
 		if(strength <= 0)
 		{
 			// gameOverTrigger makes sure game over fires once even if later hits arrive.

@@ -376,6 +376,7 @@ public class BaseEnemy : PooledObject
 		// There is no lower clamp, so hit points can go below zero; Die itself ignores repeat
 		// calls.
 		hitPoints-=amount;
+		DiagnosticManager.GetInstance().AddDamage((int)amount);
 		
 		SetHealthPips();
 		if(hitPoints <= 0f)

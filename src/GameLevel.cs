@@ -192,6 +192,8 @@ public class GameLevel : MonoBehaviour
 		filters = GetComponents<MoldieFilter>();
 		
 		startTime = Time.time;
+		DiagnosticManager.GetInstance().Reset();
+		DiagnosticManager.GetInstance().Level = level;
 		
 		// These subscriptions are removed in OnDestroy; calling StartLevel twice would subscribe
 		// twice and handle every event twice.
@@ -468,9 +470,29 @@ public class GameLevel : MonoBehaviour
 				GUIManager.GetInstance().ResetLetterGrid();
 				GUIManager.GetInstance().LockGrid();
 				gameOverTriggered = true;				
+				CaptureDiagnostics(false);
 				StartCoroutine(GameOver((BaseEnemy)gameEvent.GetAction()));
 			}
+		}else if(name == MoldicideEvent.LEVEL_COMPLETE) {
+			CaptureDiagnostics(true);
 		}
+	}
+
+	/// <summary>
+	/// Writes the level's diagnostics log, with the moldie pool's active and idle (paused) moldies.
+	/// </summary>
+	private void CaptureDiagnostics(bool success) {
+		List<BaseEnemy> active = new List<BaseEnemy>();
+		List<BaseEnemy> idle = new List<BaseEnemy>();
+		foreach (GameObject moldieObj in GameObject.FindGameObjectsWithTag("Moldie")) {
+			BaseEnemy moldie = moldieObj.GetComponent<BaseEnemy>();
+			(moldie.currentState == EnemyState.PAUSED ? idle : active).Add(moldie);
+		}
+		DiagnosticManager diagnostics = DiagnosticManager.GetInstance();
+		diagnostics.CaptureMoldieActivePopulation(active);
+		diagnostics.CaptureMoldieIdlePopulation(idle);
+		diagnostics.CaptureWordCaught(WordManager.GetInstance().GetUnscrambled());
+		diagnostics.CaptureData(success);
 	}
 
     protected void ApplyFilter(BaseEnemy enemy, MoldieFilter filter) {
@@ -646,6 +668,7 @@ public class GameLevel : MonoBehaviour
 
 		if(gameEvent.GetName() == MoldicideEvent.WEAPON_SPAWN) {
 			WeaponClickAction weapon = (WeaponClickAction)gameEvent.GetAction();
+			DiagnosticManager.GetInstance().AddGuessEvent(Time.time, weapon.currentWord);
 			SpawnWeapon(weapon.weaponPrefab);
 		}
 

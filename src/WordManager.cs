@@ -56,6 +56,7 @@ public class WordManager
 		used.Add(index);
 		blocked.Clear();
 		unscrambled = words[index];
+		DiagnosticManager.GetInstance().AddWordEvent(Time.time, unscrambled);
 		SetLetterGrid(WordScrambler.Scramble(unscrambled, ScrambleDifficulty));
 		return currentWord;
 	}

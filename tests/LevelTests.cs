@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +25,10 @@ public class LevelTests
 		Assert.Equal(moldiesLeft, Play.Text("dtxt_moldies"));
 		Assert.Equal("LEVEL " + level, Play.Text("dtxt_level_fail"));
 		Assert.False(string.IsNullOrEmpty(Play.Text("dtxt_killerword")));
+		// the diagnostics log: its header, the barrier's hits and the dealt word it was caught on
+		string[] diagnostics = System.IO.File.ReadAllLines(System.IO.Directory.GetFiles(Application.persistentDataPath, "diagnostics*.log").Single());
+		Assert.Equal("Level Failed : " + level, diagnostics[0]);
+		Assert.Contains("=" + killer + "]|", diagnostics[2]);
+		Assert.EndsWith(": " + Play.Text("dtxt_killerword") + "|", diagnostics[4]);
 	}
 }

@@ -42,6 +42,11 @@ public class WeaponTests
 		Assert.Equal("flawless!", Play.Text("dtxt_flawless"));
 		Assert.Equal("0", Play.Text("dtxt_corrections"));
 		Assert.Equal("new best!", Play.Text("dtxt_newbest"));
+		string[] diagnostics = System.IO.File.ReadAllLines(System.IO.Directory.GetFiles(Application.persistentDataPath, "diagnostics*.log").Single());
+		Assert.Equal("Level Completed : 2", diagnostics[0]);
+		// every dealt word but the last was typed, in order
+		System.Func<string, string[]> words = line => line.Split('|', System.StringSplitOptions.RemoveEmptyEntries).Select(e => e.Split(": ")[1]).ToArray();
+		Assert.Equal(words(diagnostics[4]).SkipLast(1), words(diagnostics[6]));
 
 		// The next play of the level shows that record as the best so far.
 		int best = record.score;
