@@ -3,7 +3,6 @@ public class AudioClips
 	// indices into AudioDirector.guiClips
 	public enum GUI
 	{
-		CONFIRM,
-		CANCEL
+		CONFIRM
 	}
 }

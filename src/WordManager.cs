@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Deals words from the word list (Resources/Words.txt: one upper-case word and its difficulty
@@ -124,12 +123,24 @@ public class WordManager
 	public ChallengeBundle GetChallengeWord(WordScrambler.ScrambleDifficulty difficulty)
 	{
 		// Words nearest the current difficulty are tried first, in random order.
-		IEnumerable<int> candidates = Enumerable.Range(0, words.Count)
-			.Where(i => words[i].Length == WordLength && !used.Contains(i))
-			.OrderBy(i => Mathf.Abs(difficulties[i] - (int)Difficulty) * words.Count + Random.Range(0, words.Count));
+		List<int> candidates = new List<int>();
+		int[] order = new int[words.Count];
+		for(int i = 0; i < words.Count; i++) {
+			if(words[i].Length == WordLength && !used.Contains(i)) {
+				candidates.Add(i);
+				order[i] = Mathf.Abs(difficulties[i] - (int)Difficulty) * words.Count + Random.Range(0, words.Count);
+			}
+		}
+		candidates.Sort((a, b) => order[a] != order[b] ? order[a].CompareTo(order[b]) : a.CompareTo(b));
 		foreach(int index in candidates) {
 			List<int> matches = SubWords(index);
-			if(matches.Count(i => words[i].Length > 3) >= MIN_MATCHES) {
+			int longer = 0;
+			foreach(int i in matches) {
+				if(words[i].Length > 3) {
+					longer++;
+				}
+			}
+			if(longer >= MIN_MATCHES) {
 				used.Add(index);
 				blocked.Clear();
 				unscrambled = words[index];

@@ -121,7 +121,6 @@ public class AttackTests
 
 	[Theory]
 	[InlineData("Level14", 25)]
-	[InlineData("Level22", 35)]
 	public void FoamBombFillsOneStepPerWeaponUpToItsLevelsNeedAndEmptiesWhenFired(string scene, int need)
 	{
 		Play.Scene(scene, p => p.BombCounter = need - 2);

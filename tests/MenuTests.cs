@@ -96,7 +96,7 @@ public class MenuTests
 		Assert.False(AudioDirector.Instance.musicPlayer.isPlaying);
 		Assert.Equal(1, Play.Find<DifficultyToggle>().difficulty);
 		Assert.Equal(new Vector3(-0.5f, 0f, 0f), GameObject.Find("selector").transform.localPosition);
-		Assert.False(profile.MusicOn || PlayerPrefs.HasKey("Difficulty"));
+		Assert.False(profile.MusicOn || PlayerPrefs.GetInt("Difficulty", -1) != -1);
 		Assert.True(level);
 
 		toggle();

@@ -102,7 +102,6 @@ namespace UnityEngine
 		void Fire(int? id) { foreach(AnimEvent e in events.Where(e => e.id == id)) Due().Add((EngineHost.Now + e.delay, e)); }
 		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 		public void SetTrigger(int id) => Fire(id);
-		public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
 		public void SetBool(int id, bool value)
 		{
 			bool was = GetBool(id);
@@ -111,9 +110,7 @@ namespace UnityEngine
 			if(!value) Due().RemoveAll(d => d.e.id == id);
 		}
 		public bool GetBool(int id) => bools.TryGetValue(id, out bool b) && b;
-		public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
 		public void SetFloat(int id, float value) { floats[id] = value; }
-		public float GetFloat(int id) => floats.TryGetValue(id, out float f) ? f : 0f;
 		List<(double at, AnimEvent e)> Due() => due ?? (due = new List<(double, AnimEvent)>());
 
 		internal void Tick(double now)

@@ -25,10 +25,8 @@ namespace UnityEngine
 		static readonly List<Touch> touches = new List<Touch>();
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-		public static int FrameCount => frame;
-		/// <summary>The exceptions scripts have thrown, logged as the engine logs them.</summary>
-		public static readonly List<Exception> Errors = new List<Exception>();
-		internal static void Fail(Exception e) { Errors.Add(e); Debug.LogError(e); }
+		/// <summary>Logs an exception a script has thrown, as the engine does.</summary>
+		internal static void Fail(Exception e) => Debug.LogError(e);
 		internal static double Now => now;
 		public static string ActiveScene { get; private set; }
 		public static int ActiveSceneIndex => scenes.FindIndex(s => s.name == ActiveScene);
@@ -53,7 +51,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach(GameObject g in Live.ToArray()) DestroyNow(g);
-			Live.Clear(); doomed.Clear(); Errors.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); touches.Clear(); contacts.Clear();
+			Live.Clear(); doomed.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); touches.Clear(); contacts.Clear();
 			pendingScene = null; ActiveScene = null; frame = 0; now = 0; Time.timeScale = 1f; Time.deltaTime = 0f;
 		}
 
@@ -318,7 +316,7 @@ namespace UnityEngine
 				foreach(FieldInfo f in t.GetFields(Fields))
 				{
 					if((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral) continue;
-					if(!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if(!engine && !f.IsPublic) continue;
 					f.SetValue(dst, Map(f.GetValue(src), map));
 				}
 			}

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public override string ToString() => name;
 
 		public static void Destroy(Object o) { if(!(o is null)) EngineHost.QueueDestroy(o, 0f); }
-		public static void Destroy(Object o, float t) { if(!(o is null)) EngineHost.QueueDestroy(o, t); }
 		public static Object Instantiate(Object original) => Cloner.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -90,7 +89,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -138,7 +136,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 		public bool CompareTag(string t) => owner.tag == t;
-		public void SendMessage(string method) => owner.SendMessage(method);
 	}
 
 	public class Behaviour : Component
@@ -221,7 +218,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentTransform;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -240,7 +237,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root => parentTransform == null ? this : parentTransform.root;
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -75,7 +75,6 @@ namespace UnityEngine
 			set { dataPath = value; PlayerPrefs.Unload(); }
 		}
 		public static int loadedLevel => EngineHost.ActiveSceneIndex;
-		public static void LoadLevel(string name) => EngineHost.LoadScene(name);
 	}
 
 	public class WaitForSeconds
@@ -85,7 +84,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 
 	public class Sprite : Object
 	{
@@ -142,7 +140,6 @@ namespace UnityEngine
 				return values;
 			}
 		}
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out string v) ? v : def;
 		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def;
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
@@ -157,12 +154,11 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name;
-		public int buildIndex;
 	}
 
 	public static class SceneManager
 	{
 		public static void LoadScene(string name) => EngineHost.LoadScene(name);
-		public static Scene GetActiveScene() => new Scene { name = EngineHost.ActiveScene, buildIndex = EngineHost.ActiveSceneIndex };
+		public static Scene GetActiveScene() => new Scene { name = EngineHost.ActiveScene };
 	}
 }
