@@ -45,6 +45,7 @@ public class PhasedLevel : GameLevel {
     }
 
     protected override IEnumerator LevelComplete(LevelRecord.LevelType type) {
+        GameEventManager.DispatchEvent(new GameEvent(MoldicideEvent.LEVEL_COMPLETE, 0, 0, null));
         // sound and music
         if(AudioDirector.Instance.sfxOn) {
             sfxPlayer.clip = successClip;

@@ -51,6 +51,7 @@ public class BossTests
 		Assert.IsType<SubwordPhase>(level.currentPhase);
 		foreach(string word in Within(4).Take(3)) Fire(word);
 		Play.Until(() => Play.Text("dtxt_level") == "LEVEL 5", 5f);
+		Assert.Equal("Level Completed : 5", System.IO.File.ReadLines(System.IO.Directory.GetFiles(Application.persistentDataPath, "diagnostics*.log").Single()).First());
 	}
 
 	[Fact]
