@@ -58,6 +58,12 @@ public class AndroidLeaderController : LeaderController
         GooglePlayGames.PlayGamesPlatform platform =
             (GooglePlayGames.PlayGamesPlatform)Social.Active;
         platform.SignOut();
+        status.text = "Anonymous";
+        login.interactable = true;
+        logout.interactable = false;
+        login.gameObject.SetActive(true);
+        logout.gameObject.SetActive(false);
+        loadBoard.interactable = false;
     }
     public void Login()
     {

@@ -309,7 +309,8 @@ public class BaseEnemy : PooledObject
 	}
 	
 	/// <summary>
-	/// DIE is final, and PAUSED can't be set this way; only Pause and Reset write PAUSED directly.
+	/// DIE is final, and PAUSED can't be set this way; only Pause and Reset write PAUSED directly,
+	/// and Pause leaves DIE as it is.
 	/// </summary>
 	protected void ChangeState(EnemyState state)
 	{
@@ -320,7 +321,8 @@ public class BaseEnemy : PooledObject
 	public virtual void  Pause ()
 	{
 		enabled = false;
-		currentState = EnemyState.PAUSED;		
+		if(currentState != EnemyState.DIE)
+			currentState = EnemyState.PAUSED;		
 		currentSpeed = 0f;
 		anim.SetBool(GUIManager.GetInstance()._boolAttack, false);
         anim.SetFloat(GUIManager.GetInstance()._floatSpeed, currentSpeed);
@@ -328,7 +330,7 @@ public class BaseEnemy : PooledObject
 	
 	public virtual void  Resume ()
 	{
-		currentState = EnemyState.MOVE;
+		ChangeState(EnemyState.MOVE);
 		enabled = true;		
 	}
 	
@@ -481,6 +483,7 @@ public class BaseEnemy : PooledObject
 		}
 		else
 		{
+			dotTimer.UseNewTime(duration);
 			dotTimer.StartTimer();
 		}
 		

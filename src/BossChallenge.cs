@@ -47,6 +47,10 @@ public abstract class BossChallenge : BossPhase
 
 	protected virtual void UpdateDisplay(float timeleft)
 	{
+		if (!this.bossCountdown)
+		{
+			return;
+		}
 		if (timeleft < 1.5f)
 		{
 			// Under 1.5 seconds the countdown text turns white; ResetChallenge restores the

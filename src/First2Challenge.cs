@@ -72,9 +72,7 @@ public class First2Challenge : BossChallenge
 		}
 		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)num;
 		instance.WordLength = this.wordLength;
-		// This replaces the clamped value just set, so the unadjusted difficulty is the one used.
-		instance.ScrambleDifficulty = this.difficulty;
-		ChallengeBundle challengeWord = instance.GetChallengeWord(this.difficulty);
+		ChallengeBundle challengeWord = instance.GetChallengeWord(instance.ScrambleDifficulty);
 		this.matches = challengeWord.matches;
 		this.currentIndex = 0;
 		this.currentPlayerIndex = 0;
@@ -176,7 +174,7 @@ public class First2Challenge : BossChallenge
 			GUIManager.GetInstance().GetLetterGrid().CheckGuess();
 			this.boss.SolveFX();
 		}
-		else
+		else if (this.bossCountdown)
 		{
 			this.bossCountdown.text = "Word Used";
 		}

@@ -67,7 +67,10 @@ public class FlushChallenge : BossChallenge
 	{
 		this.boss.CreepScale = this.challengeTime;
 		base.SetRequireAllLetters(true);
-		this.bossCountdown.text = this.challengeTime.ToString();
+		if (this.bossCountdown)
+		{
+			this.bossCountdown.text = this.challengeTime.ToString();
+		}
 		this.challengeTimer.StartTimer();
 		this.wordIndex = 0;
 		this.firstWord = true;
@@ -105,7 +108,10 @@ public class FlushChallenge : BossChallenge
 			// Unused time carries over. Example: 3 s left plus a 5 s word gives 8 s.
 			float time = this.challengeTimer.GetCurrent() + num;
 			this.challengeTimer.UseNewTime(time);
-			this.bossCountdown.color = this.baseTimerColor;
+			if (this.bossCountdown)
+			{
+				this.bossCountdown.color = this.baseTimerColor;
+			}
 			BossLevelGrid bossLevelGrid2 = (BossLevelGrid)this.gridPool.GetObject();
 			bossLevelGrid2.SetCallback(this);
 			bossLevelGrid2.Activate();

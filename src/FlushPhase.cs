@@ -47,7 +47,10 @@ public class FlushPhase : GameLevelChallenge
 	public override void StartPhase()
 	{
 		base.SetRequireAllLetters(true);
-		this.bossCountdown.text = this.challengeTime.ToString();
+		if (this.bossCountdown)
+		{
+			this.bossCountdown.text = this.challengeTime.ToString();
+		}
 		this.challengeTimer.StartTimer();
 		this.wordIndex = 0;
 		this.firstWord = true;
@@ -82,7 +85,10 @@ public class FlushPhase : GameLevelChallenge
 			// Time left over is added to the next word's adjusted allowance.
 			float time = this.challengeTimer.GetCurrent() + num;
 			this.challengeTimer.UseNewTime(time);
-			this.bossCountdown.color = this.baseTimerColor;
+			if (this.bossCountdown)
+			{
+				this.bossCountdown.color = this.baseTimerColor;
+			}
 			this.GetWord(word);
 			this.challengeTimer.StartTimer();
 		}

@@ -634,7 +634,7 @@ public class GameLevel : MonoBehaviour
 					break;
 			}
 			if(killer != null)
-				killer.tag = null;
+				killer.tag = "Untagged";
 	
 			//stop spawns
 			spawnController.StopAll();

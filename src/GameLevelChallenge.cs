@@ -42,6 +42,11 @@ public class GameLevelChallenge : BossPhase
 
 	protected void UpdateDisplay(float timeleft)
 	{
+		// bossCountdown stays null when the text object is not in the scene.
+		if (!this.bossCountdown)
+		{
+			return;
+		}
 		// Under 1.5 seconds the text turns white; ResetChallenge brings the original colour back.
 		if (timeleft < 1.5f)
 		{

@@ -92,6 +92,8 @@ public class LeaderController : MonoBehaviour {
 	void ScoreSubmitted(bool successful){
 		if( successful ) {
 			Social.ReportScore((long)PlayerProfile.GetInstance().SurvivalScore, SURVIVAL_LEADERBOARD, ScoreSubmittedReload);
+		} else {
+			status.text = "Failed to Submit Scores";
 		}
 	}
 
@@ -101,6 +103,8 @@ public class LeaderController : MonoBehaviour {
 			PlayerProfile.GetInstance().ScoreSubmitted = true;
 			scoreSubmitButton.interactable = false;
 			LoadScores(currentType, currentScope);
+		} else {
+			status.text = "Failed to Submit Scores";
 		}
 	}
 
@@ -127,7 +131,9 @@ public class LeaderController : MonoBehaviour {
 		leaderBoard.id = id;
 		leaderBoard.userScope = scope;
 	
-		leaderBoard.LoadScores(LeaderBoardLoaded);
+		// a board replaced before it answers is not shown
+		ILeaderboard board = leaderBoard;
+		leaderBoard.LoadScores(success => { if(board == leaderBoard) LeaderBoardLoaded(success); });
 	}
 	
 	void AuthComplete( bool success ) {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MoldieSpawnControl {
 	
@@ -18,13 +19,13 @@ public class MoldieSpawnControl {
 		SpawnWave newWave = new SpawnWave();
 		newWave.phaseDelay = phaseDelay;
 		
-		string realPattern = pattern.Substring(pattern.IndexOf(start), pattern.IndexOf(start) + pattern.IndexOf(end) + 1);
+		string realPattern = pattern.Substring(pattern.IndexOf(start), pattern.IndexOf(end) - pattern.IndexOf(start) + 1);
 		realPattern = realPattern.Substring(1, realPattern.Length - 2);
 		int triggerStart = pattern.IndexOf(trigger) + 1;
 		int triggerLength = pattern.Length - triggerStart;
 		string triggerStr = pattern.Substring(triggerStart, triggerLength);
 		
-		newWave.triggerAt = float.Parse(triggerStr);
+		newWave.triggerAt = float.Parse(triggerStr, CultureInfo.InvariantCulture);
 		
 		string[] phases = realPattern.Split(commaDel);
 		
@@ -46,11 +47,11 @@ public class MoldieSpawnControl {
 				foreach(string phaseSpawn in phaseToSpawn) {
 					bool percentPicked = false;
 					if( phaseSpawn.IndexOf(chanceDel) > -1 ) {
-						string chanceString = phaseSpawn.Substring(phaseSpawn.IndexOf(chanceDel) + 1, 2);
-						percentChance = float.Parse(chanceString);
+						string chanceString = phaseSpawn.Substring(phaseSpawn.IndexOf(chanceDel) + 1).TrimEnd(')');
+						percentChance = float.Parse(chanceString, CultureInfo.InvariantCulture);
 						percentPicked = true; 
 					} else {
-						percentChance = 100 / phaseToSpawn.Length;   
+						percentChance = 100f / phaseToSpawn.Length;   
 					}
 					
 					chance = percentChance;
@@ -104,13 +105,13 @@ public class MoldieSpawnControl {
 		SpawnWave newWave = new SpawnWave();
 		newWave.phaseDelay = phaseDelay;
 		
-		string realPattern = pattern.Substring(pattern.IndexOf(start), pattern.IndexOf(start) + pattern.IndexOf(end) + 1);
+		string realPattern = pattern.Substring(pattern.IndexOf(start), pattern.IndexOf(end) - pattern.IndexOf(start) + 1);
 		realPattern = realPattern.Substring(1, realPattern.Length - 2);
 		int triggerStart = pattern.IndexOf(trigger) + 1;
 		int triggerLength = pattern.Length - triggerStart;
 		string triggerStr = pattern.Substring(triggerStart, triggerLength);
 		
-		newWave.triggerAt = float.Parse(triggerStr);
+		newWave.triggerAt = float.Parse(triggerStr, CultureInfo.InvariantCulture);
 		
 		string[] phases = realPattern.Split(commaDel);
 		

@@ -165,11 +165,11 @@ public class TargetingComputer : MonoBehaviour {
     }
 
     /// <summary>
-    /// A positive value moves the visibility point right and widens visibleX by the same amount,
-    /// keeping the two in step.
+    /// A positive value moves the visibility point right, toward the barrier, and narrows visibleX
+    /// by the same amount, keeping the two in step.
     /// </summary>
     public void ReduceVisibility(float by){
-        this.visibleX += by;
+        this.visibleX -= by;
 
         Transform pos = GameObject.Find("MoldieVisiblePoint").transform;
         pos.position = new Vector3(pos.position.x + by,

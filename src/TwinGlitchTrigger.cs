@@ -20,6 +20,9 @@ public class TwinGlitchTrigger : MonoBehaviour {
 
 	public void Reset()
 	{
-		twin.ResetAttack();
+		if (twin != null)
+		{
+			twin.ResetAttack();
+		}
 	}
 }

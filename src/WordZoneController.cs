@@ -159,8 +159,8 @@ public class WordZoneController : BaseZoneController
 
 	public override void FakeTouchMoved(Vector2 v)
 	{
-		// Only counts as a drag when both x and y have changed since the start point.
-		if(this.currentTile && !Mathf.Approximately(lastPosition.x, v.x) && !Mathf.Approximately(lastPosition.y, v.y))
+		// Counts as a drag when x or y has changed since the start point.
+		if(this.currentTile && (!Mathf.Approximately(lastPosition.x, v.x) || !Mathf.Approximately(lastPosition.y, v.y)))
 		{
 			this.dragged = true;
 			// lastPosition is set to zero after the first move, so later moves compare against the

@@ -101,6 +101,23 @@ public class AttackTests
 	}
 
 	[Fact]
+	public void ADyingMoldieStaysDeadThroughAPause()
+	{
+		Play.Scene("Level2");
+		EngineHost.Run(0.5f);
+		BaseEnemy drone = MoldiePoolController.GetInstance().CheckOut(GameConstants.ENEMY_DRONE).GetComponent<BaseEnemy>();
+		drone.Activate();
+		EngineHost.Step();
+		drone.TakeDamage(1000f);
+		drone.Pause();
+		drone.Resume();
+		float x = drone.transform.position.x;
+		EngineHost.Run(0.5f);
+		Assert.Equal(EnemyState.DIE, drone.currentState);
+		Assert.Equal(x, drone.transform.position.x);
+	}
+
+	[Fact]
 	public void FilterUpgradesAMoldieOnlyOnce()
 	{
 		Play.Scene("Level12");

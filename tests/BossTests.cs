@@ -38,19 +38,34 @@ public class BossTests
 
 	static int Moldies => GameObject.FindGameObjectsWithTag("Moldie").Count(g => g.GetComponent<BaseEnemy>().currentState != EnemyState.PAUSED);
 
-	[Fact]
-	public void PhasedLevelRunsItsPhasesInOrderToTheSuccessScreen()
+	/// <summary>The challenges' clocks also run in a scene that has no countdown text.</summary>
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void PhasedLevelRunsItsPhasesInOrderToTheSuccessScreen(bool countdownShown)
 	{
-		Play.Scene("Phased5");
+		Play.Scene(countdownShown ? "Phased5" : "Phased5WithoutCountdown", p => EngineHost.RegisterScene("Phased5WithoutCountdown", () =>
+		{
+			typeof(Scenes).GetMethod("Phased", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { 5 });
+			GameObject.Find("dtxt_bossCountdown").name = "unnamed";
+		}));
 		PhasedLevel level = Play.Find<PhasedLevel>();
-		Play.Do("wait 1");
-		Play.Do("press Narration ForcePhaseComplete");
-		for(int i = 0; i < 40 && level.currentPhase is MoldiePhase; i++) Solve();
-		Assert.IsType<FlushPhase>(level.currentPhase);
-		for(int i = 0; i < 3; i++) Solve();
-		Assert.IsType<SubwordPhase>(level.currentPhase);
-		foreach(string word in Within(4).Take(3)) Fire(word);
-		Play.Until(() => Play.Text("dtxt_level") == "LEVEL 5", 5f);
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Debug.Out = log;
+		try
+		{
+			Play.Do("wait 1");
+			Play.Do("press Narration ForcePhaseComplete");
+			for(int i = 0; i < 40 && level.currentPhase is MoldiePhase; i++) Solve();
+			Assert.IsType<FlushPhase>(level.currentPhase);
+			Play.Do("wait 1");
+			for(int i = 0; i < 3; i++) Solve();
+			Assert.IsType<SubwordPhase>(level.currentPhase);
+			foreach(string word in Within(4).Take(3)) Fire(word);
+			Play.Until(() => Play.Text("dtxt_level") == "LEVEL 5", 5f);
+		}
+		finally { Debug.Out = System.Console.Error; }
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal("Level Completed : 5", System.IO.File.ReadLines(System.IO.Directory.GetFiles(Application.persistentDataPath, "diagnostics*.log").Single()).First());
 	}
 

@@ -8,9 +8,9 @@ public class LeaderboardTests
 	const string Std = LeaderController.STANDARD_LEADERBOARD, Surv = LeaderController.SURVIVAL_LEADERBOARD;
 
 	/// <summary>Opens a board scene on a signed-out platform for a player with 3700 story points and a 4100 survival score.</summary>
-	static LeaderController Open(string scene = "Leaderboard", string rival = null, bool submitted = false)
+	static LeaderController Open(string scene = "Leaderboard", string rival = null, bool submitted = false, ISocialPlatform platform = null)
 	{
-		Social.Active = new LocalPlatform();
+		Social.Active = platform ?? new LocalPlatform();
 		Play.Scene(scene, p =>
 		{
 			p.SaveLevelRecord(LevelRecord.LevelType.STORY, 1, 0, 0);
@@ -68,6 +68,40 @@ public class LeaderboardTests
 		Assert.Equal("1\r\n|Player\r\n|3700\r\n|1 3700", Board());
 		Play.Do("wait 1");
 		Assert.Equal(new Vector3(-0.5f, 0f, 0f), board.typeAnimator.target.localPosition);
+	}
+
+	/// <summary>The local platform, but a board answers only when the test hands on its load.</summary>
+	class SlowPlatform : ISocialPlatform
+	{
+		readonly LocalPlatform local = new LocalPlatform();
+		public readonly System.Collections.Generic.List<System.Action> loads = new System.Collections.Generic.List<System.Action>();
+		public ILocalUser localUser => local.localUser;
+		public void ReportScore(long score, string board, System.Action<bool> callback) => local.ReportScore(score, board, callback);
+		public ILeaderboard CreateLeaderboard() => new SlowBoard { board = local.CreateLeaderboard(), loads = loads };
+		public void LoadUsers(string[] userIds, System.Action<IUserProfile[]> callback) => local.LoadUsers(userIds, callback);
+		public void ShowLeaderboardUI() { }
+	}
+
+	class SlowBoard : ILeaderboard
+	{
+		public ILeaderboard board;
+		public System.Collections.Generic.List<System.Action> loads;
+		public string id { get => board.id; set => board.id = value; }
+		public UserScope userScope { get => board.userScope; set => board.userScope = value; }
+		public IScore localUserScore => board.localUserScore;
+		public IScore[] scores => board.scores;
+		public void LoadScores(System.Action<bool> callback) => loads.Add(() => board.LoadScores(callback));
+	}
+
+	[Fact]
+	public void ABoardReplacedBeforeItAnswersIsNotShown()
+	{
+		SlowPlatform platform = new SlowPlatform();
+		Open(rival: Std + " Rival 9000\n" + Surv + " Rival 100\n", platform: platform);
+		Play.Do("press Leaderboard ChangeScope");
+		Play.Do("press Leaderboard ChangeBoard");
+		foreach(System.Action load in platform.loads.ToArray()) load();
+		Assert.Equal("1\r\n|Rival\r\n|100\r\n|0 0", Board());
 	}
 
 	[Fact]

@@ -124,6 +124,19 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void NarrowedVisibilityLeavesMoldiesBeyondItUntargeted()
+	{
+		Play.Scene("Level2");
+		EngineHost.Step();
+		BaseEnemy drone = Drone(-3f);
+		TargetingComputer computer = Play.Find<TargetingComputer>();
+		computer.SetCurrentTarget(drone);
+		Assert.Equal(drone.gameObject, computer.GetCurrentTarget());
+		computer.ReduceVisibility(4f);
+		Assert.Null(computer.GetCurrentTarget());
+	}
+
+	[Fact]
 	public void RocketHitsFullInsideHalfItsRadiusAndHalfBeyond()
 	{
 		Play.Scene("Level2");

@@ -41,7 +41,9 @@ namespace UnityEngine
 		internal bool live;
 		bool activeSelf = true;
 		public Transform transform { get; internal set; }
-		public string tag = "Untagged";
+		string tagName = "Untagged";
+		/// <summary>The engine refuses a null tag.</summary>
+		public string tag { get { return tagName; } set { tagName = value ?? throw new ArgumentNullException(nameof(tag)); } }
 
 		public GameObject(string name)
 		{
