@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -74,23 +76,23 @@ public class LeaderboardTests
 	class SlowPlatform : ISocialPlatform
 	{
 		readonly LocalPlatform local = new LocalPlatform();
-		public readonly System.Collections.Generic.List<System.Action> loads = new System.Collections.Generic.List<System.Action>();
+		public readonly List<Action> loads = new List<Action>();
 		public ILocalUser localUser => local.localUser;
-		public void ReportScore(long score, string board, System.Action<bool> callback) => local.ReportScore(score, board, callback);
+		public void ReportScore(long score, string board, Action<bool> callback) => local.ReportScore(score, board, callback);
 		public ILeaderboard CreateLeaderboard() => new SlowBoard { board = local.CreateLeaderboard(), loads = loads };
-		public void LoadUsers(string[] userIds, System.Action<IUserProfile[]> callback) => local.LoadUsers(userIds, callback);
+		public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback) => local.LoadUsers(userIds, callback);
 		public void ShowLeaderboardUI() { }
 	}
 
 	class SlowBoard : ILeaderboard
 	{
 		public ILeaderboard board;
-		public System.Collections.Generic.List<System.Action> loads;
+		public List<Action> loads;
 		public string id { get => board.id; set => board.id = value; }
 		public UserScope userScope { get => board.userScope; set => board.userScope = value; }
 		public IScore localUserScore => board.localUserScore;
 		public IScore[] scores => board.scores;
-		public void LoadScores(System.Action<bool> callback) => loads.Add(() => board.LoadScores(callback));
+		public void LoadScores(Action<bool> callback) => loads.Add(() => board.LoadScores(callback));
 	}
 
 	[Fact]
@@ -100,7 +102,7 @@ public class LeaderboardTests
 		Open(rival: Std + " Rival 9000\n" + Surv + " Rival 100\n", platform: platform);
 		Play.Do("press Leaderboard ChangeScope");
 		Play.Do("press Leaderboard ChangeBoard");
-		foreach(System.Action load in platform.loads.ToArray()) load();
+		foreach(Action load in platform.loads.ToArray()) load();
 		Assert.Equal("1\r\n|Rival\r\n|100\r\n|0 0", Board());
 	}
 
