@@ -27,16 +27,16 @@ public class AddPhase : BossPhase
 		instance.Difficulty = PlayerProfile.GetInstance().GetWordDifficulty();
 		// Shift the configured scramble difficulty by the global adjustment, then clamp to 0..3.
 		// Example: difficulty 2 with adjustment +3 gives 5, clamped to 3.
-		short num = (short)((int)this.difficulty + GameController.scrambleAdjustment);
-		if (num > 3)
+		short adjustment = (short)((int)this.difficulty + GameController.scrambleAdjustment);
+		if (adjustment > 3)
 		{
-			num = 3;
+			adjustment = 3;
 		}
-		else if (num < 0)
+		else if (adjustment < 0)
 		{
-			num = 0;
+			adjustment = 0;
 		}
-		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)num;
+		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)adjustment;
 		instance.WordLength = this.wordLength;
 		instance.WordSequenceType = this.wordSequenceType;
 		instance.VariableLengthLimit = this.variableLengthLimit;

@@ -23,10 +23,10 @@ public abstract class BossChallenge : BossPhase
 		// The timer is created with challengeTime as it stands here, so subclasses must set
 		// challengeTime before calling base.Awake().
 		this.challengeTimer = TimerFactory.GetInstance().CreateTimer(this.challengeTime);
-		GameObject gameObject = GameObject.Find("dtxt_bossCountdown");
-		if (gameObject)
+		GameObject countdownObject = GameObject.Find("dtxt_bossCountdown");
+		if (countdownObject)
 		{
-			this.bossCountdown = gameObject.GetComponent<Text>();
+			this.bossCountdown = countdownObject.GetComponent<Text>();
 			this.baseTimerColor = this.bossCountdown.color;
 		}
 	}

@@ -65,8 +65,7 @@ public class BossLevel : GameLevel
 		{
 			for (int i = 0; i < this.phases.Count; i++)
 			{
-				BossPhase bossPhase = this.phases[i];
-				bossPhase.ResetPhase();
+				this.phases[i].ResetPhase();
 			}
 		}
 		this.currentPhase = this.phases[this.currentPhaseIndex];
@@ -118,9 +117,9 @@ public class BossLevel : GameLevel
 		instance.GetLetterGrid().ResetLetterPosition();
 		instance.LockGrid();
 		this.currentPhaseIndex++;
-		// The index has already moved forward, so flag is true once the finished phase was the
-		// last one.
-		bool flag = this.currentPhaseIndex > this.phases.Count - 1;
+		// The index has already moved forward, so lastPhaseDone is true once the finished phase was
+		// the last one.
+		bool lastPhaseDone = this.currentPhaseIndex > this.phases.Count - 1;
 		// The phase that just finished (not the next one) decides the foam bomb word mode.
 		if (this.currentPhase.type != BossPhase.BossPhaseType.ADDS)
 		{
@@ -144,7 +143,7 @@ public class BossLevel : GameLevel
 			}
 			// The boss animation runs first; it is expected to call PhaseShiftComplete when done.
 			// Narration skips it and moves on at once.
-			this.boss.PhaseShift(flag);
+			this.boss.PhaseShift(lastPhaseDone);
 		}
 		else
 		{
@@ -155,8 +154,7 @@ public class BossLevel : GameLevel
 	public void PhaseShiftComplete()
 	{
 		// Finishes the level once every phase has run; otherwise starts the next phase.
-		bool flag = this.currentPhaseIndex > this.phases.Count - 1;
-		if (flag)
+		if (this.currentPhaseIndex > this.phases.Count - 1)
 		{
 			this.LevelComplete();
 		}
@@ -220,7 +218,7 @@ public class BossLevel : GameLevel
 
 	protected override int ApplyBonuses(Score tracker, int baseScore)
 	{
-		int num = base.ApplyBonuses(tracker, baseScore);
+		int score = base.ApplyBonuses(tracker, baseScore);
 		// Bonuses are checked in list order and only the first match is awarded, so order the list
 		// fastest-time-first. A timeRequired of -1 or less turns a bonus off.
 		for (int i = 0; i < this.bonuses.Count; i++)
@@ -228,13 +226,13 @@ public class BossLevel : GameLevel
 			BossLevelBonus bossLevelBonus = this.bonuses[i];
 			if (bossLevelBonus.timeRequired > -1f && tracker.TimeTaken < bossLevelBonus.timeRequired)
 			{
-				num += bossLevelBonus.bonusScore;
+				score += bossLevelBonus.bonusScore;
 				GameObject.Find("dtxt_bossGrade").GetComponent<Text>().text = bossLevelBonus.grade.ToString();
 				GameObject.Find("dtxt_bossScore").GetComponent<Text>().text = bossLevelBonus.bonusScore.ToString();
 				break;
 			}
 		}
-		return num;
+		return score;
 	}
 
 	protected override IEnumerator GameOver(BaseEnemy killer)
@@ -243,9 +241,8 @@ public class BossLevel : GameLevel
 		this.boss.GetComponent<Animator>().enabled = false;
 		GUIManager.GetInstance().ShowFail();
 		// Shows the phase pairs cleared. Example: with 8 phases and index 5, it shows "2/4".
-		int num = (this.currentPhaseIndex - 1) / 2;
-		GameObject gameObject = GameObject.Find("dtxt_phases");
-		gameObject.GetComponent<Text>().text = string.Format("{0}/{1}", num, this.phases.Count / 2);
+		int pairsCleared = (this.currentPhaseIndex - 1) / 2;
+		GameObject.Find("dtxt_phases").GetComponent<Text>().text = string.Format("{0}/{1}", pairsCleared, this.phases.Count / 2);
 		return base.GameOver(killer);
 	}
 

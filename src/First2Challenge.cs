@@ -61,16 +61,16 @@ public class First2Challenge : BossChallenge
 		base.SetRequireAllLetters(false);
 		this.touchGrid.minLength = this.minWordLength;
 		WordManager instance = WordManager.GetInstance();
-		short num = (short)((int)this.difficulty + GameController.scrambleAdjustment);
-		if (num > 3)
+		short adjustment = (short)((int)this.difficulty + GameController.scrambleAdjustment);
+		if (adjustment > 3)
 		{
-			num = 3;
+			adjustment = 3;
 		}
-		else if (num < 0)
+		else if (adjustment < 0)
 		{
-			num = 0;
+			adjustment = 0;
 		}
-		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)num;
+		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)adjustment;
 		instance.WordLength = this.wordLength;
 		ChallengeBundle challengeWord = instance.GetChallengeWord(instance.ScrambleDifficulty);
 		this.matches = challengeWord.matches;
@@ -183,8 +183,7 @@ public class First2Challenge : BossChallenge
 	private string GetSolution()
 	{
 		// A random solution can repeat an earlier one; then that turn only shows "Word Used".
-		int num = UnityEngine.Random.Range(0, this.matches.Length);
-		int word = this.matches[num];
+		int word = this.matches[UnityEngine.Random.Range(0, this.matches.Length)];
 		return WordManager.GetInstance().GetSolutionFor(word);
 	}
 }

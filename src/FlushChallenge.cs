@@ -24,15 +24,15 @@ public class FlushChallenge : BossChallenge
 		{
 			// The easy setting adds 2 s and the hard setting takes 1 s off the first word's time,
 			// before base.Awake() creates the timer with it.
-			this.challengeTime = (float)(this.wordList[0].timeToGuess + 2);
+			this.challengeTime = this.wordList[0].timeToGuess + 2;
 		}
 		else if (instance.Difficulty == 2)
 		{
-			this.challengeTime = (float)(this.wordList[0].timeToGuess - 1);
+			this.challengeTime = this.wordList[0].timeToGuess - 1;
 		}
 		else
 		{
-			this.challengeTime = (float)this.wordList[0].timeToGuess;
+			this.challengeTime = this.wordList[0].timeToGuess;
 		}
 		base.Awake();
 		this.sa = GameObject.Find("dtxt_timeBonus").GetComponent<ScoreAnimator>();
@@ -83,9 +83,9 @@ public class FlushChallenge : BossChallenge
 		if (this.wordIndex >= this.wordList.Count)
 		{
 			this.wordIndex = 0;
-			BossLevelGrid bossLevelGrid = (BossLevelGrid)this.gridPool.GetObject();
-			bossLevelGrid.SetCallback(this);
-			bossLevelGrid.Activate();
+			BossLevelGrid grid = (BossLevelGrid)this.gridPool.GetObject();
+			grid.SetCallback(this);
+			grid.Activate();
 			this.ResetChallenge();
 			this.PhaseComplete();
 		}
@@ -95,26 +95,26 @@ public class FlushChallenge : BossChallenge
 			this.sa.SetText("+" + this.challengeTimer.GetCurrent().ToString("0"));
 			this.sa.Show();
 			WordSetting word = this.wordList[this.wordIndex];
-			float num = (float)word.timeToGuess;
+			float wordTime = word.timeToGuess;
 			PlayerProfile instance = PlayerProfile.GetInstance();
 			if (instance.Difficulty == 0)
 			{
-				num += 2f;
+				wordTime += 2f;
 			}
 			else if (instance.Difficulty == 2)
 			{
-				num -= 1f;
+				wordTime -= 1f;
 			}
 			// Unused time carries over. Example: 3 s left plus a 5 s word gives 8 s.
-			float time = this.challengeTimer.GetCurrent() + num;
+			float time = this.challengeTimer.GetCurrent() + wordTime;
 			this.challengeTimer.UseNewTime(time);
 			if (this.bossCountdown)
 			{
 				this.bossCountdown.color = this.baseTimerColor;
 			}
-			BossLevelGrid bossLevelGrid2 = (BossLevelGrid)this.gridPool.GetObject();
-			bossLevelGrid2.SetCallback(this);
-			bossLevelGrid2.Activate();
+			BossLevelGrid grid = (BossLevelGrid)this.gridPool.GetObject();
+			grid.SetCallback(this);
+			grid.Activate();
 			this.boss.CreepScale = time;
 			this.GetWord(word);
 			this.challengeTimer.StartTimer();
@@ -135,46 +135,46 @@ public class FlushChallenge : BossChallenge
 	{
 		WordManager instance = WordManager.GetInstance();
 		instance.Difficulty = PlayerProfile.GetInstance().GetWordDifficulty();
-		short num = (short)((int)word.difficulty + GameController.scrambleAdjustment);
-		if (num > 3)
+		short adjustment = (short)((int)word.difficulty + GameController.scrambleAdjustment);
+		if (adjustment > 3)
 		{
-			num = 3;
+			adjustment = 3;
 		}
-		else if (num < 0)
+		else if (adjustment < 0)
 		{
-			num = 0;
+			adjustment = 0;
 		}
-		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)num;
+		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)adjustment;
 		instance.WordLength = word.wordLength;
 		instance.GetNewWord();
-		int num2 = instance.GetCurrentWord().Length;
+		int wordSize = instance.GetCurrentWord().Length;
 		// The grid shift tracks the parity of the last word. Even follows odd: shift. Odd follows
 		// even: reset. Even with a new length: reset, then shift.
 		if (this.firstWord)
 		{
-			if (num2 % 2 == 0)
+			if (wordSize % 2 == 0)
 			{
 				this.touchGrid.ShiftLetters();
 			}
 			this.firstWord = false;
-			this.lastWordSize = num2;
+			this.lastWordSize = wordSize;
 		}
 		else
 		{
-			if (num2 % 2 == 0 && this.lastWordSize % 2 > 0)
+			if (wordSize % 2 == 0 && this.lastWordSize % 2 > 0)
 			{
 				this.touchGrid.ShiftLetters();
 			}
-			else if (num2 % 2 > 0 && this.lastWordSize % 2 == 0)
+			else if (wordSize % 2 > 0 && this.lastWordSize % 2 == 0)
 			{
 				this.touchGrid.ResetLetterPosition();
 			}
-			else if (num2 % 2 == 0 && num2 != this.lastWordSize)
+			else if (wordSize % 2 == 0 && wordSize != this.lastWordSize)
 			{
 				this.touchGrid.ResetLetterPosition();
 				this.touchGrid.ShiftLetters();
 			}
-			this.lastWordSize = num2;
+			this.lastWordSize = wordSize;
 		}
 	}
 

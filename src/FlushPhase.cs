@@ -23,15 +23,15 @@ public class FlushPhase : GameLevelChallenge
 		{
 			// The first word's time, adjusted by difficulty (+2 s on easy, -1 s on hard), must be
 			// set before base.Awake() creates the timer.
-			this.challengeTime = (float)(this.wordList[0].timeToGuess + 2);
+			this.challengeTime = this.wordList[0].timeToGuess + 2;
 		}
 		else if (instance.Difficulty == 2)
 		{
-			this.challengeTime = (float)(this.wordList[0].timeToGuess - 1);
+			this.challengeTime = this.wordList[0].timeToGuess - 1;
 		}
 		else
 		{
-			this.challengeTime = (float)this.wordList[0].timeToGuess;
+			this.challengeTime = this.wordList[0].timeToGuess;
 		}
 		base.Awake();
 		this.firstWord = true;
@@ -72,18 +72,18 @@ public class FlushPhase : GameLevelChallenge
 			this.sa.SetText("+" + this.challengeTimer.GetCurrent().ToString("0"));
 			this.sa.Show();
 			WordSetting word = this.wordList[this.wordIndex];
-			float num = (float)word.timeToGuess;
+			float wordTime = word.timeToGuess;
 			PlayerProfile instance = PlayerProfile.GetInstance();
 			if (instance.Difficulty == 0)
 			{
-				num += 2f;
+				wordTime += 2f;
 			}
 			else if (instance.Difficulty == 2)
 			{
-				num -= 1f;
+				wordTime -= 1f;
 			}
 			// Time left over is added to the next word's adjusted allowance.
-			float time = this.challengeTimer.GetCurrent() + num;
+			float time = this.challengeTimer.GetCurrent() + wordTime;
 			this.challengeTimer.UseNewTime(time);
 			if (this.bossCountdown)
 			{
@@ -98,46 +98,46 @@ public class FlushPhase : GameLevelChallenge
 	{
 		WordManager instance = WordManager.GetInstance();
 		instance.Difficulty = PlayerProfile.GetInstance().GetWordDifficulty();
-		short num = (short)((int)word.difficulty + GameController.scrambleAdjustment);
-		if (num > 3)
+		short adjustment = (short)((int)word.difficulty + GameController.scrambleAdjustment);
+		if (adjustment > 3)
 		{
-			num = 3;
+			adjustment = 3;
 		}
-		else if (num < 0)
+		else if (adjustment < 0)
 		{
-			num = 0;
+			adjustment = 0;
 		}
-		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)num;
+		instance.ScrambleDifficulty = (WordScrambler.ScrambleDifficulty)adjustment;
 		instance.WordLength = word.wordLength;
 		instance.GetNewWord();
-		int num2 = instance.GetCurrentWord().Length;
+		int wordSize = instance.GetCurrentWord().Length;
 		// Keeps the tile offset matching the word's parity: an even-length word is shifted, an odd
 		// one is not.
 		if (this.firstWord)
 		{
-			if (num2 % 2 == 0)
+			if (wordSize % 2 == 0)
 			{
 				this.touchGrid.ShiftLetters();
 			}
 			this.firstWord = false;
-			this.lastWordSize = num2;
+			this.lastWordSize = wordSize;
 		}
 		else
 		{
-			if (num2 % 2 == 0 && this.lastWordSize % 2 > 0)
+			if (wordSize % 2 == 0 && this.lastWordSize % 2 > 0)
 			{
 				this.touchGrid.ShiftLetters();
 			}
-			else if (num2 % 2 > 0 && this.lastWordSize % 2 == 0)
+			else if (wordSize % 2 > 0 && this.lastWordSize % 2 == 0)
 			{
 				this.touchGrid.ResetLetterPosition();
 			}
-			else if (num2 % 2 == 0 && num2 != this.lastWordSize)
+			else if (wordSize % 2 == 0 && wordSize != this.lastWordSize)
 			{
 				this.touchGrid.ResetLetterPosition();
 				this.touchGrid.ShiftLetters();
 			}
-			this.lastWordSize = num2;
+			this.lastWordSize = wordSize;
 		}
 	}
 

@@ -21,10 +21,10 @@ public class GameLevelChallenge : BossPhase
 		this.sa = GameObject.Find("dtxt_timeBonus").GetComponent<ScoreAnimator>();
 		// Created using challengeTime, so subclasses must set it before calling base.Awake().
 		this.challengeTimer = TimerFactory.GetInstance().CreateTimer(this.challengeTime);
-		GameObject gameObject = GameObject.Find("dtxt_bossCountdown");
-		if (gameObject)
+		GameObject countdownObject = GameObject.Find("dtxt_bossCountdown");
+		if (countdownObject)
 		{
-			this.bossCountdown = gameObject.GetComponent<Text>();
+			this.bossCountdown = countdownObject.GetComponent<Text>();
 			this.baseTimerColor = this.bossCountdown.color;
 		}
 	}
