@@ -99,7 +99,7 @@ public class BaseEnemy : PooledObject
 		
 		// Difficulty is used as an array index, so thinkByDifficulty needs an entry for every
 		// difficulty value.
-		thinkTime = thinkByDifficulty[(int)PlayerProfile.GetInstance().Difficulty];
+		thinkTime = thinkByDifficulty[PlayerProfile.GetInstance().Difficulty];
 		
 		switch(type)
 		{
@@ -610,10 +610,10 @@ public class BaseEnemy : PooledObject
 			
 			if(elite)
 			{
-				// With the int overload of Random.Range, d runs 0 to 99, so specialAttackFrequency
+				// With the int overload of Random.Range, roll runs 0 to 99, so specialAttackFrequency
 				// works as a percentage chance.
-				int d = Random.Range(0, 100);
-				if(d < specialAttackFrequency)
+				int roll = Random.Range(0, 100);
+				if(roll < specialAttackFrequency)
 				{
 					DoSpecialAttack();
 				}

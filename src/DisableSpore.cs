@@ -22,19 +22,19 @@ public class DisableSpore : MoldieSpore
 		{			
 			rb.velocity = Vector2.zero;
 			
-			Barrier b = hit.gameObject.GetComponent<Barrier>();
+			Barrier barrier = hit.gameObject.GetComponent<Barrier>();
 			
-			if(b != null)
+			if(barrier != null)
 			{
-				b.Hit(MoldieType.SPITTER);	
+				barrier.Hit(MoldieType.SPITTER);	
 				
-				WeaponClickAction a = GUIManager.GetInstance().GetWeaponButton();
+				WeaponClickAction weaponButton = GUIManager.GetInstance().GetWeaponButton();
 				
 				// Only a visible button gets disabled; otherwise the spit is hidden and returned
 				// to the pool at once.
-				if(a.IsVisible())
+				if(weaponButton.IsVisible())
 				{
-					a.Disable();
+					weaponButton.Disable();
 					disableTimer.StartTimer();
 				}
 				else

@@ -169,7 +169,7 @@ public class First2Challenge : BossChallenge
 			this.blockedWords.Add(solution);
 			this.bossWords[this.currentIndex].text = solution;
 			this.currentIndex++;
-			this.boss.MoveTenaclesFixed(this);
+			this.boss.MoveTentaclesFixed(this);
 			WordManager.GetInstance().ForceUsed(solution);
 			GUIManager.GetInstance().GetLetterGrid().CheckGuess();
 			this.boss.SolveFX();

@@ -28,39 +28,39 @@ public class Mackenzie : MonoBehaviour
 	private float currentSpeed;	
 	private float originalScale;
 	private bool animateTentacles;
-	private float accumulatedDistance;
+	private float remainingDistance;
 	private Vector3 barrierPos;
 	private ParticleSystem bubbles;
 	
 	private Puppet2D_GlobalControl[] animatorControllers;
 	
 	private SpriteRenderer[] renderers;
-	private SkinnedMeshRenderer[] smr;	
+	private SkinnedMeshRenderer[] skinnedRenderers;	
 	private bool hidden;
 	
 	void Awake ()
 	{
 		bubbles = transform.FindChild("ps_mac_bubbles").GetComponent<ParticleSystem>();
 				
-		SpriteRenderer[] tmpRenderers = GetComponentsInChildren<SpriteRenderer>();
-		System.Collections.Generic.List<SpriteRenderer> list = new System.Collections.Generic.List<SpriteRenderer>();
+		SpriteRenderer[] allRenderers = GetComponentsInChildren<SpriteRenderer>();
+		System.Collections.Generic.List<SpriteRenderer> visibleRenderers = new System.Collections.Generic.List<SpriteRenderer>();
 						
-		for(int i = 0; i < tmpRenderers.Length; i++)
+		for(int i = 0; i < allRenderers.Length; i++)
 		{
-			if(tmpRenderers[i].sprite == null)
+			if(allRenderers[i].sprite == null)
 			{
-				list.Add(tmpRenderers[i]);
+				visibleRenderers.Add(allRenderers[i]);
 				continue;
 			}
-			else if(!tmpRenderers[i].sprite.name.Contains("Bone") &&
-			   !tmpRenderers[i].sprite.name.Contains("Control"))
+			else if(!allRenderers[i].sprite.name.Contains("Bone") &&
+			   !allRenderers[i].sprite.name.Contains("Control"))
 			{
-				list.Add(tmpRenderers[i]);
+				visibleRenderers.Add(allRenderers[i]);
 			}
 		}
 		
-		renderers = list.ToArray();
-		smr = GetComponentsInChildren<SkinnedMeshRenderer>();		
+		renderers = visibleRenderers.ToArray();
+		skinnedRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();		
 	}
 	
 	/// <summary>
@@ -76,7 +76,7 @@ public class Mackenzie : MonoBehaviour
 		
 		tentacle = transform.FindChild("tentacle_timers");
 		
-		accumulatedDistance = distance;
+		remainingDistance = distance;
 		tentacleOrigin = tentacle.localPosition;
 				
 		tentacleAnimator = tentacle.GetComponent<Animator>();
@@ -123,9 +123,9 @@ public class Mackenzie : MonoBehaviour
 			renderers[i].enabled = false;
 		}
 		
-		for(int i = 0; i < smr.Length; i++)
+		for(int i = 0; i < skinnedRenderers.Length; i++)
 		{
-			smr[i].enabled = false;
+			skinnedRenderers[i].enabled = false;
 		}
 		
 		for(int i = 0; i < animatorControllers.Length; i++)
@@ -146,9 +146,9 @@ public class Mackenzie : MonoBehaviour
 			renderers[i].enabled = true;
 		}
 		
-		for(int i = 0; i < smr.Length; i++)
+		for(int i = 0; i < skinnedRenderers.Length; i++)
 		{
-			smr[i].enabled = true;
+			skinnedRenderers[i].enabled = true;
 		}
 		
 		for(int i = 0; i < animatorControllers.Length; i++)
@@ -162,12 +162,12 @@ public class Mackenzie : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// accumulatedDistance counts down the gap that is still left.
+	/// remainingDistance counts down the gap that is still left.
 	/// </summary>
 	public void MoveTentacles()
 	{		
 		tentacle.position = new Vector3(tentacle.position.x+(creepIncrement * Time.deltaTime), tentacle.position.y, tentacle.position.z);
-		accumulatedDistance -= creepIncrement * Time.deltaTime;
+		remainingDistance -= creepIncrement * Time.deltaTime;
 	}
 	
 	public void ResetTentacles()
@@ -179,7 +179,7 @@ public class Mackenzie : MonoBehaviour
 	{
 		creepScale = originalScale;
 		creepIncrement = distance/creepScale;
-		accumulatedDistance = distance;
+		remainingDistance = distance;
 	}
 	
 	void Update()
@@ -201,10 +201,10 @@ public class Mackenzie : MonoBehaviour
 	/// </summary>
 	public void ShowHit()
 	{
-		float s = (distance-accumulatedDistance)/2f;
-		accumulatedDistance += s;
+		float s = (distance-remainingDistance)/2f;
+		remainingDistance += s;
 		float newPosition = tentacle.position.x - s;
-		creepIncrement = accumulatedDistance/creepScale;
+		creepIncrement = remainingDistance/creepScale;
 		tentacle.position = new Vector2(newPosition, tentacle.position.y);
 		
 		bossAnimator.SetTrigger(GUIManager.GetInstance()._triggerHit);
@@ -247,7 +247,7 @@ public class Mackenzie : MonoBehaviour
 		animateTentacles = true;
 	}
 	
-	public void MoveTenaclesFixed(BossChallenge callback)
+	public void MoveTentaclesFixed(BossChallenge callback)
 	{
 		this.callback = callback;
 		Debug.Log("moving tentacles "+(creepIncrement));
@@ -255,7 +255,7 @@ public class Mackenzie : MonoBehaviour
 		animateTentacles = true;
 	}
 	
-	public void MoveTenaclesFixed(BossChallenge callback, bool levelComplete)
+	public void MoveTentaclesFixed(BossChallenge callback, bool levelComplete)
 	{
 		this.callback = callback;
 		targetPosition = tentacle.position.x + (creepIncrement);

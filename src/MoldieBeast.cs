@@ -62,12 +62,12 @@ public class MoldieBeast : MoldieDrone {
 	protected override void UpdateBurnedSprites()
 	{
 
-		Sprite[] beastSprites = GUIManager.GetInstance().beastBurnedSprites;
-		variableParts[0].sprite = beastSprites[offset];
+		Sprite[] burnedSprites = GUIManager.GetInstance().beastBurnedSprites;
+		variableParts[0].sprite = burnedSprites[offset];
 		for( int i = 1; i < variableParts.Length; i++ )
 		{
 
-			variableParts[i].sprite = beastSprites[i+2];
+			variableParts[i].sprite = burnedSprites[i+2];
 		}
 	}
 

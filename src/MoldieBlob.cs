@@ -37,8 +37,8 @@ public class MoldieBlob : BaseEnemy
 		variableParts[1].sprite = blobs[blobVariant];
 		
 		// takeOverTimes is indexed by difficulty, so it needs an entry for every difficulty value.
-		takeOverTimer = TimerFactory.GetInstance().CreateTimer(takeOverTimes[(int)profile.Difficulty]);
-		takeOver.startLifetime = takeOverTimes[(int)profile.Difficulty];
+		takeOverTimer = TimerFactory.GetInstance().CreateTimer(takeOverTimes[profile.Difficulty]);
+		takeOver.startLifetime = takeOverTimes[profile.Difficulty];
 
 
 
@@ -91,12 +91,12 @@ public class MoldieBlob : BaseEnemy
 				// Each elite death dispatches eliteSpawns drone spawn events, five by default.
 				for (int i = 0; i < eliteSpawns; i++)
 				{
-					GameEvent spawnSlug = new GameEvent(
+					GameEvent droneSpawnEvent = new GameEvent(
 						MoldicideEvent.MOLDIE_SPAWN, 
 						0, 
 						0, 
 						GameConstants.ENEMY_DRONE);
-					GameEventManager.DispatchEvent( spawnSlug);
+					GameEventManager.DispatchEvent( droneSpawnEvent);
 				}
 			}
 			base.Die();

@@ -65,9 +65,7 @@ public class MoldieDrone : BaseEnemy
 	
 	protected override  void UpdateBurnedSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] burnedSprites = guiManager.droneBurnedSprites;
-		base.UpdateBurnedSprites(burnedSprites);
+		base.UpdateBurnedSprites(GUIManager.GetInstance().droneBurnedSprites);
 		if (hat != null)
 		{
 			hat.sprite = GUIManager.GetInstance().droneSprites[29];
@@ -76,8 +74,6 @@ public class MoldieDrone : BaseEnemy
 	
 	protected override  void RevertSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] sprites = guiManager.droneSprites;
-		base.RevertSprites(sprites);
+		base.RevertSprites(GUIManager.GetInstance().droneSprites);
 	}
 }

@@ -123,7 +123,7 @@ public class MoldieSpitter : BaseEnemy {
 		
 		if (elite)
 		{
-			// Elite only: specialAttackTrigger is a percent chance per spit, 20 by default.
+			// Elite only: specialAttackFrequency is a percent chance per spit, 20 by default.
 			if (Random.Range(0, 100) < specialAttackFrequency )
 			{
 				
@@ -136,16 +136,12 @@ public class MoldieSpitter : BaseEnemy {
 	
 	protected override void UpdateBurnedSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] burnedSprites = guiManager.spitterBurnedSprites;
-		base.UpdateBurnedSprites(burnedSprites);
+		base.UpdateBurnedSprites(GUIManager.GetInstance().spitterBurnedSprites);
 	}
 	
 	protected override void RevertSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] sprites = guiManager.spitterSprites;
-		base.RevertSprites(sprites);
+		base.RevertSprites(GUIManager.GetInstance().spitterSprites);
 	}
 
 	public override void OnTriggerEnter2D( Collider2D hit ) 

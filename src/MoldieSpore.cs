@@ -14,7 +14,7 @@ public class MoldieSpore : PooledObject
 	protected Animator animator;
 	protected bool sporeActive;
 	protected bool init;
-	protected BoxCollider2D ccollider;
+	protected BoxCollider2D boxCollider;
     protected Vector3 resetPosition;
     protected Sprite resetSprite;
     protected Rigidbody2D rb;
@@ -29,8 +29,8 @@ public class MoldieSpore : PooledObject
 	{
 		rb = GetComponent<Rigidbody2D>();
 		
-		ccollider = GetComponent<BoxCollider2D>();
-		ccollider.enabled = false;
+		boxCollider = GetComponent<BoxCollider2D>();
+		boxCollider.enabled = false;
 		// The timer length is fixed at first init; later disableDuration changes do not affect it.
 		disableTimer = TimerFactory.GetInstance().CreateTimer(disableDuration);
 		
@@ -57,7 +57,7 @@ public class MoldieSpore : PooledObject
 		transform.position = new Vector2(transform.position.x + .3f, transform.position.y);
         resetPosition = transform.position;
 		spitRenderer.enabled = true;
-		ccollider.enabled = true;
+		boxCollider.enabled = true;
 		sporeActive = true;
 		
 		// One impulse launch; speed depends on step and the body's mass.
@@ -103,7 +103,7 @@ public class MoldieSpore : PooledObject
         sporeActive = false;
         transform.position = resetPosition;
         spitRenderer.sprite = resetSprite;
-		ccollider.enabled = false;
+		boxCollider.enabled = false;
 		spitRenderer.enabled = false;
     }
 }

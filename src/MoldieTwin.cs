@@ -171,10 +171,9 @@ public class MoldieTwin : MoldieSpitter
 		
 		attackTarget = GUIManager.GetInstance().Barrier.transform;
 		float distance = (attackTarget.transform.position.x - transform.position.x);
-		int ac = glitchCounter;
 		// Stretches the bolt along x to cover the gap to the barrier, e.g. 8.658 units from pod 1
 		// gives scale 2.
-		float scale = (distance)/scalingFactor[ac];
+		float scale = distance/scalingFactor[glitchCounter];
 		
 		lightning.transform.localScale = new Vector2(scale, lightning.transform.localScale.y);
 		lightning.SetTrigger(GUIManager.GetInstance()._triggerStrike);
@@ -249,23 +248,18 @@ public class MoldieTwin : MoldieSpitter
 	public void ResetAttack()
 	{
         ResetCurrentHits();
-		float distance = glitchCounter;
-		anim.SetFloat(GUIManager.GetInstance()._floatGlitchAttack, distance);
-		lightningPosition.parent = nodes[(int) distance];
-		lightningPosition.position = nodes[(int) distance].position;
+		anim.SetFloat(GUIManager.GetInstance()._floatGlitchAttack, glitchCounter);
+		lightningPosition.parent = nodes[glitchCounter];
+		lightningPosition.position = nodes[glitchCounter].position;
 	}
 
 	protected override void UpdateBurnedSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] burnedSprites = guiManager.twinBurnedSprites;
-		base.UpdateBurnedSprites(burnedSprites);
+		base.UpdateBurnedSprites(GUIManager.GetInstance().twinBurnedSprites);
 	}
 	
 	protected override  void RevertSprites()
 	{
-		GUIManager guiManager = GUIManager.GetInstance();
-		Sprite[] sprites = guiManager.twinSprites;
-		base.RevertSprites(sprites);
+		base.RevertSprites(GUIManager.GetInstance().twinSprites);
 	}
 }

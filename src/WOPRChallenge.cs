@@ -85,7 +85,7 @@ public class WOPRChallenge : BossChallenge{
                 // Once every letter is shown, the tentacles move one last time and the failure is
                 // applied in TentaclesInPosition.
                 if(currentIndex >= currentWord.Length) {
-                    boss.MoveTenaclesFixed(this);
+                    boss.MoveTentaclesFixed(this);
                     levelFailed = true;
                     this.enabled = false;
                 } else {
@@ -141,7 +141,7 @@ public class WOPRChallenge : BossChallenge{
         if(currentIndex == 1) {
             boss.MoveTentaclesStart(this);
         } else {
-            boss.MoveTenaclesFixed(this);
+            boss.MoveTentaclesFixed(this);
         }
     }
 
