@@ -23,7 +23,7 @@ public class GameLevel : MonoBehaviour
 	//thinking adjustments
 	public float thinkAdjustLow = 1f;
 	public float thinkAdjustHigh = 1f;
-	//how conusing we want the words to get
+	//how confusing we want the words to get
 	public WordScrambler.ScrambleDifficulty scrambleDifficulty;
 	//global moldie counter
 	protected int enemyCounter = 0;
@@ -91,15 +91,15 @@ public class GameLevel : MonoBehaviour
 		//get the weapon controller
 		weaponController = WeaponController.GetInstance();
 		
-		int weaponLength = wordLength;
+		int preloadWordLength = wordLength;
 		// For variable-length levels the larger of wordLength and the limit decides the preload,
 		// so the pool covers the longest word that can appear.
 		if(wordSequenceType != LengthVariable.STANDARD)
-			weaponLength = wordLength > variableLengthLimit ? wordLength : variableLengthLimit;
+			preloadWordLength = wordLength > variableLengthLimit ? wordLength : variableLengthLimit;
 		
 		// Longer words unlock stronger weapons, so the preload mix shifts toward flame and rocket
 		// prefabs as the length grows. Lengths outside 4..9 preload nothing.
-		switch(weaponLength) {
+		switch(preloadWordLength) {
 			case 4:
 				Preload(GameConstants.WEAPON_PREFAB_CANNON, 2);
 				Preload(GameConstants.WEAPON_PREFAB_CANNON_2, 3);			
@@ -219,8 +219,7 @@ public class GameLevel : MonoBehaviour
 
 	public virtual void ActivateLevel() {
 				
-		WordManager wordManager = WordManager.GetInstance();
-		string word = wordManager.GetNewWord();
+		WordManager.GetInstance().GetNewWord();
 		
 		//start the enemies
 		levelActive = true;
@@ -329,8 +328,7 @@ public class GameLevel : MonoBehaviour
         if (!baseEnemy.upgradeApplied) {
             //turn on upgrades
             //random upgrade on filters
-            float think = Random.Range(baseEnemy.thinkTime * thinkAdjustLow, baseEnemy.thinkTime * thinkAdjustHigh);
-            baseEnemy.thinkTime = think;
+            baseEnemy.thinkTime = Random.Range(baseEnemy.thinkTime * thinkAdjustLow, baseEnemy.thinkTime * thinkAdjustHigh);
             
             //initial spawns don't get filters
             if (!spawnController.ignoreFilter) {
@@ -344,8 +342,7 @@ public class GameLevel : MonoBehaviour
                     }
                 }
             }
-            float speed = Random.Range(baseEnemy.maxSpeed * noiseLow, baseEnemy.maxSpeed * noiseHigh);
-            baseEnemy.maxSpeed = speed;
+            baseEnemy.maxSpeed = Random.Range(baseEnemy.maxSpeed * noiseLow, baseEnemy.maxSpeed * noiseHigh);
             baseEnemy.upgradeApplied = true;
         }
 		// Spawning pauses once live enemies reach maxEnemies; the death handler resumes it when
@@ -360,8 +357,8 @@ public class GameLevel : MonoBehaviour
 	
 	public virtual void ExecuteGameEvent(GameEvent gameEvent) {
 				
-		MoldicideEvent name = gameEvent.GetName();
-		if(name == MoldicideEvent.MOLDIE_SPAWN) {
+		MoldicideEvent eventName = gameEvent.GetName();
+		if(eventName == MoldicideEvent.MOLDIE_SPAWN) {
 			//check capacity, spawn to object pool
 			string moldie = (string) gameEvent.GetAction();
 						
@@ -372,7 +369,7 @@ public class GameLevel : MonoBehaviour
 				spawnController.QueueEnemy(moldie);
 			}
 			
-		}else if(name == MoldicideEvent.MOLDIE_DEATH) {
+		}else if(eventName == MoldicideEvent.MOLDIE_DEATH) {
 			
 			int enemyID = gameEvent.GetID();
 			
@@ -440,7 +437,7 @@ public class GameLevel : MonoBehaviour
 				}
 			}
 			
-		}else if(name == MoldicideEvent.MOLDIE_ATTACK) {
+		}else if(eventName == MoldicideEvent.MOLDIE_ATTACK) {
             BaseEnemy baseEnemy = (BaseEnemy)gameEvent.GetAction();
             if (baseEnemy.type == MoldieType.BEAST || baseEnemy.type == MoldieType.DRONE) {
                 if (baseEnemy.type == MoldieType.BEAST) {
@@ -462,7 +459,7 @@ public class GameLevel : MonoBehaviour
                     }
                 }
             }
-		}else if(name == MoldicideEvent.GAME_OVER) {
+		}else if(eventName == MoldicideEvent.GAME_OVER) {
 			// GAME_OVER can fire from several enemies; this flag makes the fail sequence run once
 			// per level.
 			if(!gameOverTriggered) {
@@ -473,7 +470,7 @@ public class GameLevel : MonoBehaviour
 				CaptureDiagnostics(false);
 				StartCoroutine(GameOver((BaseEnemy)gameEvent.GetAction()));
 			}
-		}else if(name == MoldicideEvent.LEVEL_COMPLETE) {
+		}else if(eventName == MoldicideEvent.LEVEL_COMPLETE) {
 			CaptureDiagnostics(true);
 		}
 	}
@@ -667,9 +664,9 @@ public class GameLevel : MonoBehaviour
 	protected virtual void ExecuteGUIEvent(GameEvent gameEvent) {
 
 		if(gameEvent.GetName() == MoldicideEvent.WEAPON_SPAWN) {
-			WeaponClickAction weapon = (WeaponClickAction)gameEvent.GetAction();
-			DiagnosticManager.GetInstance().AddGuessEvent(Time.time, weapon.currentWord);
-			SpawnWeapon(weapon.weaponPrefab);
+			WeaponClickAction weaponClickAction = (WeaponClickAction)gameEvent.GetAction();
+			DiagnosticManager.GetInstance().AddGuessEvent(Time.time, weaponClickAction.currentWord);
+			SpawnWeapon(weaponClickAction.weaponPrefab);
 		}
 
 
@@ -786,12 +783,12 @@ public class GameLevel : MonoBehaviour
 		// At profile difficulty 3 the extra bonus is a flat 1000, or a third of the score once the
 		// score passes 4000, e.g. 6000 gives 2000.
 		if(profile.Difficulty == 3) {
-			int flawlessBonus = 1000;
+			int insaneBonus = 1000;
 			if(baseScore > 4000) {
-				flawlessBonus = (int)(baseScore / 3);
+				insaneBonus = baseScore / 3;
 			}
-			baseScore += flawlessBonus;
-			GameObject.Find("dtxt_insanebonus").GetComponent<Text>().text = flawlessBonus.ToString();			
+			baseScore += insaneBonus;
+			GameObject.Find("dtxt_insanebonus").GetComponent<Text>().text = insaneBonus.ToString();			
 			if(tracker.Corrections == 0) {
 				GameObject.Find("dtxt_flawless").GetComponent<Text>().text = "flawless!";
 				badges = 3;
@@ -846,7 +843,7 @@ public class GameLevel : MonoBehaviour
 		int wordsPlayed = tracker.NumWords;
 		
 		// One chain step per five words played, with a minimum of 1; e.g. 12 words gives 2.
-		int chainBonus = (int)(wordsPlayed / 5);
+		int chainBonus = wordsPlayed / 5;
 		if(chainBonus == 0) {
 			chainBonus = 1;	
 		}
@@ -940,7 +937,7 @@ public class GameLevel : MonoBehaviour
 				break;
 			}
 			weaponControls.rateOfFire -= weaponUpgrade.speed;
-			weaponControls.smart = weaponUpgrade.targeting == 1 ? true : false;
+			weaponControls.smart = weaponUpgrade.targeting == 1;
 			weaponControls.radius += weaponUpgrade.reflection * 0.5f;
 			weaponControls.dotDuration += weaponUpgrade.strength;
 			weaponControls.upgradeApplied = true;

@@ -63,8 +63,7 @@ public class LevelSelectController : MonoBehaviour
 		// current entry.
 		for(int i = 0; i <= highestLevel; i++)
 		{
-			// Indices past the map's last level are skipped, so level can stay null only if index
-			// 0 is skipped too.
+			// Indices past the map's last level are skipped.
 			if(i <= GameMap.GetInstance().GetMaxLevel())
 			{
 				LevelRecord r;
@@ -84,13 +83,13 @@ public class LevelSelectController : MonoBehaviour
 				case LevelRecord.LevelType.STORY: //display chapter
 					level = Instantiate(chapter) as GameObject;
 
-					StoryItem template = level.GetComponentInChildren<StoryItem>();
-					template.level = i;
+					StoryItem storyItem = level.GetComponentInChildren<StoryItem>();
+					storyItem.level = i;
 					// Chapter, text, fluff and description arrays are indexed by r.level - 1, so
 					// r.level must start at 1 and fit the array.
-					template.chapterImage.sprite = chapters[r.level - 1];
-					template.chapterNo.text = "CHAPTER " + r.level;
-					template.chapterText.text = chapterTexts[r.level - 1];
+					storyItem.chapterImage.sprite = chapters[r.level - 1];
+					storyItem.chapterNo.text = "CHAPTER " + r.level;
+					storyItem.chapterText.text = chapterTexts[r.level - 1];
 
 					break;
 				case LevelRecord.LevelType.STANDARD:

@@ -73,20 +73,20 @@ public class MoldieSpawnControl {
 			}
 			
 			newPhase.PhasePattern = phasePattern;
-			string bestMoldie = null;
+			string prefabPath = null;
 			if( phasePattern.Equals(GameConstants.ENEMY_CODE_DRONE)){
-				bestMoldie = GameConstants.ENEMY_DRONE;
+				prefabPath = GameConstants.ENEMY_DRONE;
 			} else if( phasePattern.Equals(GameConstants.ENEMY_CODE_BEAST)) {
-				bestMoldie = GameConstants.ENEMY_BEAST;
+				prefabPath = GameConstants.ENEMY_BEAST;
 			} else if( phasePattern.Equals(GameConstants.ENEMY_CODE_SPITTER)) {
-				bestMoldie = GameConstants.ENEMY_SPITTER;
+				prefabPath = GameConstants.ENEMY_SPITTER;
 			} else if( phasePattern.Equals(GameConstants.ENEMY_CODE_TWIN)) {
-				bestMoldie = GameConstants.ENEMY_TWIN;
+				prefabPath = GameConstants.ENEMY_TWIN;
 			} else if( phasePattern.Equals(GameConstants.ENEMY_CODE_BLOB)) {
-				bestMoldie = GameConstants.ENEMY_BLOB;
+				prefabPath = GameConstants.ENEMY_BLOB;
 			} 
 			
-			newPhase.Spawn = bestMoldie;
+			newPhase.Spawn = prefabPath;
 			spawnPhases.Add(newPhase);
 		}
 		
@@ -95,7 +95,7 @@ public class MoldieSpawnControl {
 	}
 	
 	
-	public void Decode(string pattern, float phaseDelay, Dictionary<MoldieType, int> poolGraph){
+	public void Decode(string pattern, float phaseDelay, Dictionary<MoldieType, int> enemyCounts){
 		char start = '[';
 		char end = ']';
 		char trigger = '@';
@@ -119,15 +119,15 @@ public class MoldieSpawnControl {
 			string[] phaseToSpawn = phase.Split(phaseDel);
 	        foreach(string pat in phaseToSpawn ) {
 				if( pat.Equals(GameConstants.ENEMY_CODE_DRONE)){
-					poolGraph[MoldieType.DRONE]++;
+					enemyCounts[MoldieType.DRONE]++;
 				} else if( pat.Equals(GameConstants.ENEMY_CODE_BEAST)) {
-					poolGraph[MoldieType.BEAST]++;
+					enemyCounts[MoldieType.BEAST]++;
 				} else if( pat.Equals(GameConstants.ENEMY_CODE_SPITTER)) {
-					poolGraph[MoldieType.SPITTER]++;
+					enemyCounts[MoldieType.SPITTER]++;
 				} else if( pat.Equals(GameConstants.ENEMY_CODE_TWIN)) {
-					poolGraph[MoldieType.TWIN]++;
+					enemyCounts[MoldieType.TWIN]++;
 				} else if( pat.Equals(GameConstants.ENEMY_CODE_BLOB)) {
-					poolGraph[MoldieType.BLOB]++;
+					enemyCounts[MoldieType.BLOB]++;
 				} 
 			}
 		}

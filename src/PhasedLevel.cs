@@ -72,8 +72,7 @@ public class PhasedLevel : GameLevel {
         Score tracker = GUIManager.GetInstance().Score;
         // The score is read before Score.score is cleared further down, so it has to be captured
         // here.
-        int currentScore = Score.score;
-        int baseScore = currentScore;
+        int baseScore = Score.score;
         yield return new WaitForSeconds(1f);
         Animator anim = GameObject.Find("LevSuc_game").GetComponent<Animator>();
 
@@ -165,8 +164,8 @@ public class PhasedLevel : GameLevel {
         GUIManager.GetInstance().GetLetterGrid().phasedLevel = true;
         // The phase starts before the playlist begins.
         ExecutePhase(currentPhase);
-        int[] list = new int[] { 0, 0, 1, 1, 0, 0, 1, 1 };
-        AudioDirector.Instance.StartPlayList(list);
+        int[] playlist = new int[] { 0, 0, 1, 1, 0, 0, 1, 1 };
+        AudioDirector.Instance.StartPlayList(playlist);
     }
 
     public override void ActivateLevel() {

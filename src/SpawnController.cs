@@ -37,12 +37,12 @@ public class SpawnController : MonoBehaviour {
 		totalEnemies = 0;
 		levelController = GetComponent<GameLevel>();
 		MoldieSpawnControl decoder = new MoldieSpawnControl();
-		Dictionary<MoldieType, int> poolGraph = new Dictionary<MoldieType, int>();
-		poolGraph.Add(MoldieType.DRONE, 0);
-		poolGraph.Add(MoldieType.BEAST, 0);
-		poolGraph.Add(MoldieType.SPITTER, 0);
-		poolGraph.Add(MoldieType.TWIN, 0);
-		poolGraph.Add(MoldieType.BLOB, 0);
+		Dictionary<MoldieType, int> enemyCounts = new Dictionary<MoldieType, int>();
+		enemyCounts.Add(MoldieType.DRONE, 0);
+		enemyCounts.Add(MoldieType.BEAST, 0);
+		enemyCounts.Add(MoldieType.SPITTER, 0);
+		enemyCounts.Add(MoldieType.TWIN, 0);
+		enemyCounts.Add(MoldieType.BLOB, 0);
 
 		dronePool = new int[3];
 		beastPool = new int[3];
@@ -51,35 +51,35 @@ public class SpawnController : MonoBehaviour {
 		blobPool = 0;
 		
 		for(int i = 0; i < waves.Length; i++){
-			decoder.Decode(waves[i], phaseDelay, poolGraph);
+			decoder.Decode(waves[i], phaseDelay, enemyCounts);
 		}
 		
-		totalEnemies += poolGraph[MoldieType.DRONE];
-		if(  poolGraph[MoldieType.DRONE] > 0 ) { 
-			dronePool[0] = poolGraph[MoldieType.DRONE] > levelController.maxEnemies ? levelController.maxEnemies : poolGraph[MoldieType.DRONE];
-			dronePool[1] = poolGraph[MoldieType.DRONE] > levelController.maxEnemies + 1 ? levelController.maxEnemies + 1 : poolGraph[MoldieType.DRONE];
-			dronePool[2] = poolGraph[MoldieType.DRONE] > levelController.maxEnemies + 2 ? levelController.maxEnemies + 2 : poolGraph[MoldieType.DRONE];
+		totalEnemies += enemyCounts[MoldieType.DRONE];
+		if(  enemyCounts[MoldieType.DRONE] > 0 ) { 
+			dronePool[0] = enemyCounts[MoldieType.DRONE] > levelController.maxEnemies ? levelController.maxEnemies : enemyCounts[MoldieType.DRONE];
+			dronePool[1] = enemyCounts[MoldieType.DRONE] > levelController.maxEnemies + 1 ? levelController.maxEnemies + 1 : enemyCounts[MoldieType.DRONE];
+			dronePool[2] = enemyCounts[MoldieType.DRONE] > levelController.maxEnemies + 2 ? levelController.maxEnemies + 2 : enemyCounts[MoldieType.DRONE];
 		}
-		totalEnemies += poolGraph[MoldieType.BEAST];
-		if(  poolGraph[MoldieType.BEAST] > 0){
-			beastPool[0] = poolGraph[MoldieType.BEAST] > levelController.maxEnemies ? levelController.maxEnemies/2 + 1 : poolGraph[MoldieType.BEAST]/2 + 1;
-			beastPool[1] = poolGraph[MoldieType.BEAST] > levelController.maxEnemies + 1 ? levelController.maxEnemies + 1 : poolGraph[MoldieType.BEAST]/2 + 1;
-			beastPool[2] = poolGraph[MoldieType.BEAST] > levelController.maxEnemies + 2 ? levelController.maxEnemies + 1 + 1 : poolGraph[MoldieType.BEAST]/2 + 1;
-		}
-		
-		totalEnemies += poolGraph[MoldieType.SPITTER];
-		if(  poolGraph[MoldieType.SPITTER] > 0){
-			spitterPool = poolGraph[MoldieType.SPITTER] > 2 ? 2 : 1;
+		totalEnemies += enemyCounts[MoldieType.BEAST];
+		if(  enemyCounts[MoldieType.BEAST] > 0){
+			beastPool[0] = enemyCounts[MoldieType.BEAST] > levelController.maxEnemies ? levelController.maxEnemies/2 + 1 : enemyCounts[MoldieType.BEAST]/2 + 1;
+			beastPool[1] = enemyCounts[MoldieType.BEAST] > levelController.maxEnemies + 1 ? levelController.maxEnemies + 1 : enemyCounts[MoldieType.BEAST]/2 + 1;
+			beastPool[2] = enemyCounts[MoldieType.BEAST] > levelController.maxEnemies + 2 ? levelController.maxEnemies + 2 : enemyCounts[MoldieType.BEAST]/2 + 1;
 		}
 		
-		totalEnemies += poolGraph[MoldieType.TWIN];
-		if(  poolGraph[MoldieType.TWIN] > 0){
-			twinPool = poolGraph[MoldieType.TWIN] > 2 ? 2 : 1;
+		totalEnemies += enemyCounts[MoldieType.SPITTER];
+		if(  enemyCounts[MoldieType.SPITTER] > 0){
+			spitterPool = enemyCounts[MoldieType.SPITTER] > 2 ? 2 : 1;
 		}
 		
-		if(  poolGraph[MoldieType.BLOB] > 0){
-			totalEnemies += poolGraph[MoldieType.BLOB];
-			blobPool = poolGraph[MoldieType.BLOB] > 2 ? 2 : 1;
+		totalEnemies += enemyCounts[MoldieType.TWIN];
+		if(  enemyCounts[MoldieType.TWIN] > 0){
+			twinPool = enemyCounts[MoldieType.TWIN] > 2 ? 2 : 1;
+		}
+		
+		if(  enemyCounts[MoldieType.BLOB] > 0){
+			totalEnemies += enemyCounts[MoldieType.BLOB];
+			blobPool = enemyCounts[MoldieType.BLOB] > 2 ? 2 : 1;
 			foreach(MoldieFilter filter in GetComponents<MoldieFilter>()) {
 				if( filter.appliesTo == MoldieType.BLOB && filter.elite ) {
 					totalEnemies += 5;

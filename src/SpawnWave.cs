@@ -47,8 +47,8 @@ public class SpawnWave {
             noiseHigh = 1.1f;
         }
         
-		float currentTime = UnityEngine.Random.Range((phaseDelay * noiseLow ), (phaseDelay * noiseHigh) );
-		waveTimer = TimerFactory.GetInstance().CreateTimer(currentTime);
+		float delay = UnityEngine.Random.Range((phaseDelay * noiseLow ), (phaseDelay * noiseHigh) );
+		waveTimer = TimerFactory.GetInstance().CreateTimer(delay);
 		currentState = WaveState.STARTED;
 		activePhase = phases[currentPhase++];
 	}
@@ -78,8 +78,8 @@ public class SpawnWave {
 				if( currentPhase < phases.Length ){
 					activePhase = phases[currentPhase++]; 	
 					waveTimer.StopTimer();
-                    float currentTime = UnityEngine.Random.Range((phaseDelay * noiseLow ), (phaseDelay * noiseHigh) );
-					waveTimer.UseNewTime(currentTime);
+                    float delay = UnityEngine.Random.Range((phaseDelay * noiseLow ), (phaseDelay * noiseHigh) );
+					waveTimer.UseNewTime(delay);
 				} else {
 					currentState = WaveState.FINISHED;
 					waveTimer.StopTimer();

@@ -63,8 +63,7 @@ public class StoryTemplateController : MonoBehaviour
 			p.Save();
 		}
 
-		GameObject top = GameObject.Find("Scrollview");
-		ScrollRect scroll = top.GetComponent<ScrollRect>();
+		ScrollRect scroll = GameObject.Find("Scrollview").GetComponent<ScrollRect>();
 		// A value of 1 puts the vertical scroll at the top of the text.
 		scroll.verticalNormalizedPosition = 1;
 	}

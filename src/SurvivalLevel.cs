@@ -144,16 +144,16 @@ public class SurvivalLevel : BossLevel {
     /// <summary>
     /// Copies combat stats from the prefab, then calls SetScale so size matches them.
     /// </summary>
-    private void Revert(BaseEnemy enemy, BaseEnemy filter) {
-        enemy.hitPoints = filter.hitPoints;
-        enemy.minDamage = filter.minDamage;
-        enemy.maxDamage = filter.maxDamage;
-        enemy.maxSpeed = filter.maxSpeed;
-        enemy.attackSpeed = filter.attackSpeed;
-        enemy.thinkTime = filter.thinkTime;
-        enemy.elite = filter.elite;
-        enemy.specialAttackFrequency = filter.specialAttackFrequency;
-        enemy.specialModifier = filter.specialModifier;
+    private void Revert(BaseEnemy enemy, BaseEnemy prefabEnemy) {
+        enemy.hitPoints = prefabEnemy.hitPoints;
+        enemy.minDamage = prefabEnemy.minDamage;
+        enemy.maxDamage = prefabEnemy.maxDamage;
+        enemy.maxSpeed = prefabEnemy.maxSpeed;
+        enemy.attackSpeed = prefabEnemy.attackSpeed;
+        enemy.thinkTime = prefabEnemy.thinkTime;
+        enemy.elite = prefabEnemy.elite;
+        enemy.specialAttackFrequency = prefabEnemy.specialAttackFrequency;
+        enemy.specialModifier = prefabEnemy.specialModifier;
         enemy.SetScale();
     }
     

@@ -12,7 +12,7 @@ public class SurvivalUIControl : MonoBehaviour
 	
 	public void ReturnToSelect()
 	{		
-		Camera.main.transform.position = new Vector3(0, 0, -10);
-		GameObject.FindGameObjectWithTag("GameController").transform.position = new Vector3(0, 0, 0);
+		Camera.main.transform.position = GameConstants.CAMERA_GAME_POSITION;
+		GameObject.FindGameObjectWithTag("GameController").transform.position = GameConstants.OVERLAY_RESET_POSITION;
 	}
 }

@@ -177,28 +177,28 @@ public class xpTutorialLevel : GameLevel
 	{
 		WeaponController weaponController = WeaponController.GetInstance();
 		PooledObject pooledObject = null;
-		BaseWeapon weaponControlsWithPhysics = null;
+		BaseWeapon weaponControls = null;
 		// Fills spawn points 1 and 2; only the last weapon checked out is passed on for the queue
 		// display.
 		for (int i = 1; i < 3; i++)
 		{
-			pooledObject = weaponController.CheckOut(GameConstants.WEAPON_PREFAB_PATH + "WeaponCannon");
-			weaponControlsWithPhysics = pooledObject.GetComponentInChildren<BaseWeapon>();
+			pooledObject = weaponController.CheckOut(GameConstants.WEAPON_PREFAB_PATH + GameConstants.WEAPON_PREFAB_CANNON);
+			weaponControls = pooledObject.GetComponentInChildren<BaseWeapon>();
 			GameObject spawnPoint = GameObject.Find("WeaponSpawn_" + i);
 			if (spawnPoint != null)
 			{
 				// Only weapons flagged postionOnSpawn are moved to and claim the spawn point;
 				// others keep their own position.
-				if (weaponControlsWithPhysics.postionOnSpawn)
+				if (weaponControls.postionOnSpawn)
 				{
 					pooledObject.transform.position = spawnPoint.transform.position;
 					spawnPoint.GetComponent<WeaponSpawn>().isOccupied = true;
-					weaponControlsWithPhysics.currentSpawnPoint = spawnPoint.GetComponent<WeaponSpawn>();
+					weaponControls.currentSpawnPoint = spawnPoint.GetComponent<WeaponSpawn>();
 				}
-				weaponControlsWithPhysics.Activate();
+				weaponControls.Activate();
 			}
 		}
-		StartCoroutine(WaitAndShowQueue(weaponControlsWithPhysics));
+		StartCoroutine(WaitAndShowQueue(weaponControls));
 	}
 	IEnumerator WaitAndShowQueue(BaseWeapon weaponControls)
 	{
@@ -550,18 +550,18 @@ public class xpTutorialLevel : GameLevel
 			WeaponController weaponController = WeaponController.GetInstance();
 			PooledObject pooledObject = weaponController.CheckOut(
 				GameConstants.WEAPON_PREFAB_PATH + weaponClickAction.weaponPrefab);
-			BaseWeapon weaponControlsWithPhysics = pooledObject.GetComponentInChildren<BaseWeapon>();
+			BaseWeapon weaponControls = pooledObject.GetComponentInChildren<BaseWeapon>();
 
 			// Weapons fired by the player always use spawn point 0; SpawnWeapons uses 1 and 2.
 			GameObject spawnPoint = GameObject.Find("WeaponSpawn_0");
 			if (spawnPoint != null)
 			{
-				if (weaponControlsWithPhysics.postionOnSpawn)
+				if (weaponControls.postionOnSpawn)
 				{
 					pooledObject.transform.position = spawnPoint.transform.position;
 					spawnPoint.GetComponent<WeaponSpawn>().isOccupied = true;
 				}
-				weaponControlsWithPhysics.Activate();
+				weaponControls.Activate();
 			}
 		}
     }
