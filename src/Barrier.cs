@@ -102,7 +102,7 @@ public class Barrier : Defence
 		}
 		healthOverlay.transform.localScale = new Vector2(1, initialScale);
 
-		reflect = upgrade.reflection == 1 ? true : false;
+		reflect = upgrade.reflection == 1;
 		// The overlay grows from initialScale to 1 as strength goes to 0. For example, strength
 		// 150 at scale 0.28 gives 0.0048 per point.
 		damageIncrementScale = (1 - initialScale)/strength;

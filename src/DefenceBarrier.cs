@@ -31,7 +31,7 @@ public class DefenceBarrier : Defence
             currentY = Mathf.Lerp(currentY, targetY, .15f);
             transform.position = new Vector2(lastX, currentY);
             
-            // Rounding ends the rise once currentY reaches 0.5, since 0.7 rounds to 1.
+            // Rounding ends the rise once currentY passes 0.5, since 0.7 rounds to 1.
             if (Mathf.Round(currentY) >= Mathf.Round(targetY))
             {
                 lastX++;

@@ -29,7 +29,7 @@ public class LaserGrid : BaseWeapon {
     }
     public void Start()
     {
-        gridRB = (transform).rigidbody2D;
+        gridRB = transform.rigidbody2D;
         moving = false;
     }
 

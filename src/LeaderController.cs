@@ -91,7 +91,7 @@ public class LeaderController : MonoBehaviour {
 	
 	void ScoreSubmitted(bool successful){
 		if( successful ) {
-			Social.ReportScore((long)PlayerProfile.GetInstance().SurvivalScore, SURVIVAL_LEADERBOARD, ScoreSubmittedReload);
+			Social.ReportScore(PlayerProfile.GetInstance().SurvivalScore, SURVIVAL_LEADERBOARD, ScoreSubmittedReload);
 		} else {
 			status.text = "Failed to Submit Scores";
 		}
@@ -165,7 +165,7 @@ public class LeaderController : MonoBehaviour {
 		if( !PlayerProfile.GetInstance().ScoreSubmitted) {
 			AudioDirector.Instance.PlayGUIClip((int)AudioClips.GUI.CONFIRM);
 			status.text = "Submitting Scores";
-			AddScore((long)PlayerProfile.GetInstance().TotalScore);
+			AddScore(PlayerProfile.GetInstance().TotalScore);
 		}
 	}
 	

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class LetterTile : MonoBehaviour
 {
 
-	public Animator inteferenceAnimator;
+	public Animator interferenceAnimator;
 	public float xMin;
 	public float xMax;
 
@@ -51,7 +51,7 @@ public class LetterTile : MonoBehaviour
 	void Awake()
 	{
 		this.grid = GameObject.FindGameObjectWithTag("LetterGrid").GetComponent<LetterGrid>();
-		this.inteferenceAnimator = this.GetComponentInChildren<Animator>();
+		this.interferenceAnimator = this.GetComponentInChildren<Animator>();
 
 		this.background.sprite = null;
 		this.ticked.enabled = false;
@@ -80,7 +80,7 @@ public class LetterTile : MonoBehaviour
 	{
 		// A tile is playable only while it holds a letter and is not disabled; an empty letter
 		// string counts as a blank tile.
-		return ((this.currentLetter.Length > 0) && !this.disabled) ? true : false;
+		return (this.currentLetter.Length > 0) && !this.disabled;
 	}
 
 	public void MoveToWord()
@@ -205,18 +205,18 @@ public class LetterTile : MonoBehaviour
 
 	public void SpitterInterference(float type)
 	{
-		if(this.inteferenceAnimator)
+		if(this.interferenceAnimator)
 		{
-			this.inteferenceAnimator.SetFloat(GUIManager.GetInstance()._floatSpitType, type);
-			this.inteferenceAnimator.SetTrigger(GUIManager.GetInstance()._triggerSpitterInt);
+			this.interferenceAnimator.SetFloat(GUIManager.GetInstance()._floatSpitType, type);
+			this.interferenceAnimator.SetTrigger(GUIManager.GetInstance()._triggerSpitterInt);
 		}
 	}
 
 	public void TwinInterference(float duration)
 	{
-		if(this.inteferenceAnimator)
+		if(this.interferenceAnimator)
 		{
-			this.inteferenceAnimator.SetTrigger(GUIManager.GetInstance()._triggerTwinInt);
+			this.interferenceAnimator.SetTrigger(GUIManager.GetInstance()._triggerTwinInt);
 		}
 	}
 

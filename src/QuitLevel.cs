@@ -33,14 +33,14 @@ public class QuitLevel : LevelSelect
         LoadLevelSelect();
     }
 
-	/**@brief call to enable the QuitColider sprite
+	/**@brief call to enable the QuitCollider sprite
 	 */
 	public void Enable()
     {
         this.gameObject.SetActive(true);
     }
 
-    /**@brief call to disable the QuitColider sprite
+    /**@brief call to disable the QuitCollider sprite
      */
     public void Disable()
     {

@@ -78,11 +78,11 @@ public class Rocket : PooledObject {
     }
 
     public void Launch(){
-        float distance = (transform.position - target.position).sqrMagnitude;
-        Debug.Log("distance to target: " + distance);
+        float sqrDistance = (transform.position - target.position).sqrMagnitude;
+        Debug.Log("distance to target: " + sqrDistance);
         // The cap is compared against the squared velocity in FixedUpdate, so it scales with the
         // squared distance. At a distance of 2 units, the value is 4 / 0.0625 = 64.
-        maxSpeed = distance / 0.0625f;
+        maxSpeed = sqrDistance / 0.0625f;
         Debug.Log("required speed: " + maxSpeed);
 	    rocketRB.isKinematic = false;
 	    targetLocked = true;

@@ -61,9 +61,7 @@ public class TargetingComputer : MonoBehaviour {
 			for (int i=0; i < targetList.Count; i++)
 			{
 				BaseEnemy curEnemy = targetList[i];
-				int curID = curEnemy.id;
-
-				if (id == curID){
+				if (id == curEnemy.id){
                     // The kill report carries the enemy type to CONFIRM_KILL before the enemy
                     // leaves the list.
                     BaseEnemy e = (BaseEnemy)gameEvent.GetAction();
@@ -171,10 +169,10 @@ public class TargetingComputer : MonoBehaviour {
     public void ReduceVisibility(float by){
         this.visibleX -= by;
 
-        Transform pos = GameObject.Find("MoldieVisiblePoint").transform;
-        pos.position = new Vector3(pos.position.x + by,
-                                   pos.position.y,
-                                   pos.position.z);
+        Transform visiblePoint = GameObject.Find("MoldieVisiblePoint").transform;
+        visiblePoint.position = new Vector3(visiblePoint.position.x + by,
+                                            visiblePoint.position.y,
+                                            visiblePoint.position.z);
     }
 
     public void ResetVisibility(){

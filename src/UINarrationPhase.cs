@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Narration phase for boss battles.  Presents the player with narration, that when dimissed
+/// Narration phase for boss battles.  Presents the player with narration, that when dismissed
 /// will proceed to the next phase of the boss battle (example: start the cantina battle).
 /// </summary>
 public class UINarrationPhase : BossPhase{

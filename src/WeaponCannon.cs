@@ -21,8 +21,8 @@ public class WeaponCannon : BaseWeapon {
 
         base.TargetLocked();
 
-        // On the last attack the state switches to reloading with a half-second timer, presumably
-        // letting the base loop then reach despawn.
+        // On the last attack the state switches to reloading with a half-second timer, after which
+        // the base Reloading reaches DESPAWN.
         if (attackCounter == 0){
             fireTimer.StopTimer();
             fireTimer.UseNewTime(0.5f);

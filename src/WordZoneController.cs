@@ -90,9 +90,8 @@ public class WordZoneController : BaseZoneController
 			this.dragged = true;
 
 			Vector2 curPosition = t.position;
-			Vector3 currTemp = new Vector3(curPosition.x - this.offsetX, curPosition.y - this.offsetY, this.screenPoint.z);
-			Vector3 curPosition3 = Camera.main.ScreenToWorldPoint(currTemp);
-			this.currentTile.gameObject.transform.position = curPosition3;
+			Vector3 targetScreenPoint = new Vector3(curPosition.x - this.offsetX, curPosition.y - this.offsetY, this.screenPoint.z);
+			this.currentTile.gameObject.transform.position = Camera.main.ScreenToWorldPoint(targetScreenPoint);
 			
 			this.grid.HitOccupiedZone(this.currentTile);
 		}
@@ -114,7 +113,7 @@ public class WordZoneController : BaseZoneController
 			
 			// The scripted point arrives in world space and is converted to screen space so the
 			// same offset maths as real touches applies.
-			Vector2 curPosition = (Vector2)Camera.main.WorldToScreenPoint(v);
+			Vector2 curPosition = Camera.main.WorldToScreenPoint(v);
 			this.screenPoint = Camera.main.WorldToScreenPoint(tileGO.transform.position);
 			this.offsetY = curPosition.y - screenPoint.y;
 			this.offsetX = curPosition.x - screenPoint.x;
@@ -167,10 +166,9 @@ public class WordZoneController : BaseZoneController
 			// origin instead.
 			this.lastPosition = Vector2.zero;
 
-			Vector2 curPosition = (Vector2)Camera.main.WorldToScreenPoint(v);
-			Vector3 currTemp = new Vector3(curPosition.x - this.offsetX, curPosition.y - this.offsetY, this.screenPoint.z);
-			Vector3 curPosition3 = Camera.main.ScreenToWorldPoint(currTemp);
-			this.currentTile.gameObject.transform.position = curPosition3;
+			Vector2 curPosition = Camera.main.WorldToScreenPoint(v);
+			Vector3 targetScreenPoint = new Vector3(curPosition.x - this.offsetX, curPosition.y - this.offsetY, this.screenPoint.z);
+			this.currentTile.gameObject.transform.position = Camera.main.ScreenToWorldPoint(targetScreenPoint);
 			
 			this.grid.HitOccupiedZone(this.currentTile);
 		}
